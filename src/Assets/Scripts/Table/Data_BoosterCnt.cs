@@ -1,0 +1,13 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Data_BoosterCnt {
+	public int ID = 0;
+	public string Name = string.Empty;
+	public int CarLimit = 0;
+	public int Price = 0;
+	public int BoosterCnt = 0;
+	public float Speed_Max = 0f;
+	public float Speed_Acc = 0f;
+	public int Lv = 0;
+}

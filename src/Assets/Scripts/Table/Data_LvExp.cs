@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Data_LvExp {
+	public int Level = 0;
+	public int Exp = 0;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyOnPlay : MonoBehaviour
+{
+	void Awake() {
+		Destroy(this.gameObject);
+	}
+}
