@@ -3,7 +3,7 @@ using System.Collections;
 
 public class Boss : Car {
     private static Boss _instance = null;
-    public enum BossState { Intro, Composure, Pursued, RunAway, Dead};
+    public enum BossState { Intro, Composure, Pursued, RunAway, Dead, Null};
     public static Boss instance {
         get {
             if (_instance == null) {

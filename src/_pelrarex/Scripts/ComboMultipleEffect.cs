@@ -51,7 +51,7 @@ public class ComboMultipleEffect : MonoBehaviour {
         }
     }
 
-    public void Act(int nMultiple) {
+    public void Act(float nMultiple) {
         // 001 : 1 002 : 2 004 : 4 008 : 8
 
         switch (nMultiple) {

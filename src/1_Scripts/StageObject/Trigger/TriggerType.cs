@@ -1,0 +1,1 @@
+public enum TriggerType { None, BoosterItem, RandomItem, Coin1, Coin10, Oil, Puddle }

@@ -1,0 +1,1 @@
+public enum CarState { stop, standby, run, booster, fever, destroy, entrance }

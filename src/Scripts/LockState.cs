@@ -1,0 +1,1 @@
+public enum LockState { Lock, Unlock }

@@ -1,0 +1,23 @@
+// Stand-in for UnityEngine's Rigidbody (Unity 3 API): a velocity that Physics.Simulate moves the object by each fixed
+// step, and AddForce by ForceMode. Plainness choice: no gravity, no drag, no rotation (the game drives its cars by
+// velocity and never needs them), so useGravity is not simulated.
+namespace UnityEngine
+{
+	public partial class Rigidbody : Component
+	{
+		public Vector3 velocity;
+		public float mass = 1f;
+		public bool isKinematic;
+
+		public void AddForce(Vector3 force, ForceMode mode)
+		{
+			switch (mode)
+			{
+			case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+			case ForceMode.Impulse: velocity += force * (1f / mass); break;
+			default: velocity += force; break;
+			}
+		}
+	}
+}
