@@ -25,7 +25,7 @@ public static class Fill
 		"DiaPackageBuy18Continue.continueEffect", "MissionCompletePopup.script", "InGameUI.boosterTimer",
 		"Npc.skullObjectBlink", "Boss.bossBoosterBaseC", "Boss.normal", "Boss.BossSpeedObj", "Boss.exclamationMark",
 		"Booster.normal", "Car.magnetObject", "Car.animations", "Car.body", "Car.bodyPivot", "Car.boxCollider",
-		"Car.boosterC", "Player.eventEatEffect", "Player.boosterBaseC", "MapManager.startPoint",
+		"Car.boosterC", "Player.eventEatEffect", "Player.boosterBaseC",
 	};
 
 	// Array sizes the code indexes (an array not listed stays as Unity would load it: empty, or as the code made it).
@@ -58,8 +58,7 @@ public static class Fill
 		typeof(TopMenuWindow), typeof(MissionWindow), typeof(ReadyWindow), typeof(StoreWindow), typeof(MapSelectWindow),
 		typeof(UpgradeWindow), typeof(Background), typeof(OptionPopup), typeof(CarUpgradePopup), typeof(PackageBuy),
 		typeof(DiaPackageBuy18), typeof(DiaPackageBuy18Continue), typeof(PaymentWindow), typeof(MoveController),
-		typeof(BoosterTimmer), typeof(TTGame), typeof(TTRobby), typeof(TitleListItem), typeof(MissionListItem),
-		typeof(DiaListItem), typeof(MissionCompletePopup), typeof(ContinueEffect), typeof(ResultWindow), typeof(PausePopup),
+		typeof(BoosterTimmer), typeof(TTGame), typeof(TTRobby), typeof(MissionCompletePopup), typeof(ContinueEffect), typeof(ResultWindow), typeof(PausePopup),
 	};
 
 	// What a script's own object must carry besides it (the code gets it from its own object).
@@ -67,6 +66,7 @@ public static class Fill
 		{ typeof(OilEffect), new[] { typeof(PackedSprite) } }, { typeof(RandomItemEffect), new[] { typeof(PackedSprite) } },
 		{ typeof(PangEffect), new[] { typeof(PackedSprite) } }, { typeof(KwangEffect), new[] { typeof(PackedSprite) } },
 		{ typeof(HeartEffect), new[] { typeof(PackedSprite), typeof(MeshRenderer) } },
+		{ typeof(TitleListItem), new[] { typeof(UIListItemContainer) } }, { typeof(MissionListItem), new[] { typeof(UIListItemContainer) } },
 	};
 
 	// Marks a field whose placeholder is a UI control: it gets a box collider of control size, for taps and rays.
@@ -143,7 +143,7 @@ public static class Fill
 		int k = owner.transform.childCount;
 		GameObject go = new GameObject(name);
 		go.transform.parent = owner.transform;
-		go.transform.localPosition = new Vector3(-350f + k % 8 * 100f, 180f - k / 8 % 6 * 60f, 0f);
+		go.transform.localPosition = new Vector3(-140f + k % 8 * 40f, -(k / 8 % 6) * 24f, 0f);
 		return go;
 	}
 }

@@ -37,7 +37,7 @@ public static class Prefabs
 	public static GameObject[] Managers()
 	{
 		GameObject sm = Obj("SceneManager", null, typeof(SceneManager));
-		sm.GetComponent<SceneManager>().feverResource = Done(Obj("FeverBackground", null, typeof(FeverBackground), typeof(MeshRenderer)));
+		sm.GetComponent<SceneManager>().feverResource = Done(Obj("FeverBackground", null, typeof(FeverBackground), typeof(MeshRenderer), typeof(UVSprite)));
 		GameObject pd = Obj("PlayerData", null, typeof(PlayerData));
 		pd.GetComponent<PlayerData>().cars = Cars();
 		GameObject popups = Obj("PopupWindow", null, typeof(PopupWindow));
@@ -130,9 +130,10 @@ public static class Prefabs
 		};
 	}
 
-	static GameObject Item(string name, TriggerType type, Vector3 size, Type motion)
+	public static GameObject Item(string name, TriggerType type, Vector3 size, Type motion, params Type[] extra)
 	{
 		GameObject item = Obj(name, null, typeof(TriggerEvent));
+		foreach (Type t in extra) item.AddComponent(t);
 		item.GetComponent<TriggerEvent>().type = type;
 		Box(item, size, true);
 		if (type == TriggerType.Oil || type == TriggerType.Puddle)
@@ -177,7 +178,9 @@ public static class Prefabs
 				Obj("2", go, typeof(ParticleEmitter));
 				break;
 			case "BossDirection":
-				go.AddComponent<BossDirection>().istate = BossDirection.directState.Start;
+				BossDirection direction = go.AddComponent<BossDirection>();
+				direction.istate = BossDirection.directState.Start;
+				direction.bg = Obj("bg", go, typeof(PackedSprite), typeof(DirectionScale)).GetComponent<PackedSprite>();
 				break;
 			case "Exclamation": go.AddComponent<Exclamation>(); break;
 			case "BossSpeed": go.AddComponent<BossCurrentSpeed>(); break;

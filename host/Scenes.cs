@@ -69,6 +69,22 @@ public static class Scenes
 
 	static void At(Component c, float x, float y, float z) { c.transform.localPosition = new Vector3(x, y, z); }
 
+	// The controls the filler made under a script's object go onto the panel that slides them, as the editor holds them.
+	static void Gather(Component owner, GameObject panel, params GameObject[] keep)
+	{
+		List<GameObject> stay = new List<GameObject>(keep);
+		stay.Add(panel);
+		List<Transform> children = new List<Transform>();
+		foreach (Transform t in owner.transform) children.Add(t);
+		foreach (Transform t in children)
+		{
+			if (stay.Contains(t.gameObject)) continue;
+			Vector3 p = t.localPosition;
+			t.parent = panel.transform;
+			t.localPosition = p;
+		}
+	}
+
 	static T Part<T>(string name, GameObject owner) where T : Component
 	{
 		return Prefabs.Obj(name, owner, typeof(T)).GetComponent<T>();
@@ -134,6 +150,7 @@ public static class Scenes
 		At(exchange.transform, 700f, 0f, -1f);
 		dias.GetComponent<DiaStore>().listItemPrefab = ListItem<DiaListItem>("DiaListItem");
 		MapSelectWindow map = UI<MapSelectWindow>("MapSelectWindow");
+		map.oilSubtrack = Prefabs.Obj("oilSubtrack", map.gameObject, typeof(MeshRenderer));
 		map.loading = Prefabs.Obj("Loading", map.gameObject, typeof(Loading), typeof(BoxCollider)).GetComponent<Loading>();
 		map.SimplicityStore = Prefabs.Obj("SimplicityStore", map.gameObject, typeof(SimplicityStore), typeof(StoreToStart));
 		map.SimplicityStore.GetComponent<StoreToStart>().mapSelectWindow = map;
@@ -151,6 +168,20 @@ public static class Scenes
 		tt.readyBtn = mission.BtnReady.gameObject;
 		tt.startBtn = ready.BtnStart.gameObject;
 		tt.btnMap = map.BtnMap[0].gameObject;
+		Fill.Script(top, scene);
+		for (int i = 0; i < top.OilCount.Length; i++)
+		{
+			top.OilCount[i].transform.parent = top.OilMaxCount[i].transform;
+			At(top.OilCount[i].transform, 0f, 0f, -1f);
+		}
+		Gather(mission, mission.Left);
+		Gather(ready, ready.Right, ready.Left, ready.Bottom);
+		Gather(store, store.Right, store.Left, store.Bottom);
+		Gather(map, map.Center, map.Bottom);
+		Gather(upgrade, upgrade.Center, upgrade.Bottom);
+		Fill.Script(map.loading, scene);
+		Gather(map.loading, map.loading.sprite.gameObject);
+		At(map.loading.sprite.transform, 1000f, 0f, 200f);
 		// hidden windows wait off screen (their Close positions); the Mission window slides in at start
 		At(mission.Left.transform, -620f, -38f, 0f); At(mission.Right.transform, 370f, 0f, 0f);
 		At(ready.Left.transform, -600f, 6f, 0f); At(ready.Bottom.transform, 0f, -300f, 0f); At(ready.Right.transform, 700f, 0f, 0f);
@@ -197,13 +228,20 @@ public static class Scenes
 		loading.gameObject.AddComponent<BoxCollider>().size = new Vector3(960f, 640f, 10f);
 		At(loading, 0f, 0f, 400f);
 		TTGame tt = UI<TTGame>("TTGame");
-		tt.oil = Prefabs.Prefab("TTOil", typeof(TriggerEvent), typeof(BoxCollider), typeof(TTDistroy));
-		tt.puddle = Prefabs.Prefab("TTPuddle", typeof(TriggerEvent), typeof(BoxCollider), typeof(TTDistroy));
-		tt.Booster = Prefabs.Prefab("TTEnergy", typeof(TriggerEvent), typeof(BoxCollider), typeof(TTDistroy));
+		tt.oil = Prefabs.Item("TTOil", TriggerType.Oil, new Vector3(6f, 1f, 8f), null, typeof(TTDistroy));
+		tt.puddle = Prefabs.Item("TTPuddle", TriggerType.Puddle, new Vector3(6f, 1f, 8f), null, typeof(TTDistroy));
+		tt.Booster = Prefabs.Item("TTEnergy", TriggerType.BoosterItem, new Vector3(2f, 2f, 2f), typeof(TTAni), typeof(TTDistroy));
+		tt.endingPopup = Prefabs.Obj("endingPopup", tt.gameObject);
+		Prefabs.Obj("EndingPanel", tt.endingPopup, typeof(TTcItem));
+		hidden.Add(tt.endingPopup);
 		Fill.Script(hud, scene);
 		Fill.Script(result, scene);
 		tt.btnBoost = hud.BtnBoost;
 		tt.btnFever = hud.BtnFever;
+		Fill.Script(loading, scene);
+		Gather(loading, loading.sprite.gameObject);
+		At(loading.sprite.transform, 0f, 0f, 200f);
+		Gather(result, result.ObjResult, result.BackgroundUnder);
 		At(result.BackgroundUnder.transform, -2000f, 0f, 1f);
 		At(result.ObjResult.transform, 1000f, 35f, 0f);
 	}

@@ -46,6 +46,7 @@ namespace UnityEngine
 			get { return m_parent; }
 			set
 			{
+				for (Transform t = value; t != null; t = t.m_parent) if (t == this) return;	// Unity refuses a parent inside itself
 				Vector3 p = position, s = lossyScale;
 				Quaternion r = rotation;
 				SetParentRaw(value);
