@@ -1,0 +1,38 @@
+using System.IO;
+using UnityEngine;
+
+// Drives the game the way a player does through the host: a fresh save folder, the Login taps, the menu.
+public static class Play
+{
+	public static string NewDataFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "racing_test_" + Path.GetRandomFileName());
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// Boots on the folder (a new one when null) and taps through the title until MainMenu is loaded.
+	public static string ToMenu(string dir = null)
+	{
+		dir = dir ?? NewDataFolder();
+		Game.Boot(dir);
+		Game.Wait(10.5f);
+		Game.Tap(null);
+		Game.Wait(1f);
+		Game.Tap(null);
+		Game.Wait(1f);
+		return dir;
+	}
+
+	// A profile past both tutorials, saved, then booted into MainMenu again.
+	public static string ToMenuPastTutorial(System.Action<MyInfo> change = null)
+	{
+		string dir = ToMenu();
+		MyInfo info = PlayerData.instance.myInfo;
+		for (int i = 0; i < info.tt_InGame.Length; i++) info.tt_InGame[i] = true;
+		for (int i = 0; i < info.tt_Robby.Length; i++) info.tt_Robby[i] = true;
+		if (change != null) change(info);
+		SaveDataManager.SavePlayerInfo(info);
+		return ToMenu(dir);
+	}
+}
