@@ -38,6 +38,7 @@ public static class Prefabs
 	{
 		GameObject sm = Obj("SceneManager", null, typeof(SceneManager));
 		sm.GetComponent<SceneManager>().feverResource = Done(Obj("FeverBackground", null, typeof(FeverBackground), typeof(MeshRenderer), typeof(UVSprite)));
+		sm.GetComponent<SceneManager>().startPosition = new Vector3(0f, 0f, 100f);	// on the start line (MapManager's StartPoint), where CalcScore counts distance from
 		GameObject pd = Obj("PlayerData", null, typeof(PlayerData));
 		pd.GetComponent<PlayerData>().cars = Cars();
 		GameObject popups = Obj("PopupWindow", null, typeof(PopupWindow));

@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 public static class Game
@@ -17,6 +18,8 @@ public static class Game
 	{
 		Engine.Reset();
 		Application.persistentDataPath = dataPath;
+		// as in a new run: SaveDataManager's static initializer read persistentDataPath once, so a second Boot (tests) sets it again
+		typeof(SaveDataManager).GetField("pathFile", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, Application.persistentDataPath + "/racing_data");
 		Engine.SceneBuilder = Scenes.Build;
 		Engine.PrefabProvider = Prefabs.Resource;
 		level = "";
@@ -50,13 +53,14 @@ public static class Game
 		Console.WriteLine("[scene] " + level);
 	}
 
-	// Touches the object named (a name or a path, among active objects) or, without a name, the screen centre.
+	// Touches the object named (a name or a path, among active objects; NAME#N the N-th of them, as the rows of a list
+	// share their names) or, without a name, the screen centre.
 	public static bool Tap(string name)
 	{
 		Vector3 at = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		if (name != null)
 		{
-			GameObject go = GameObject.Find(name);
+			GameObject go = Find(name);
 			if (go == null)
 			{
 				Console.WriteLine("tap: no active object '" + name + "'");
@@ -71,6 +75,18 @@ public static class Game
 		Frames(1);
 		return true;
 	}
+
+	static GameObject Find(string name)
+	{
+		int k = name.LastIndexOf('#'), n;
+		if (k < 0 || !int.TryParse(name.Substring(k + 1), out n)) return GameObject.Find(name);
+		string path = "/" + name.Substring(0, k);
+		foreach (GameObject g in Engine.AllObjects)
+			if (g.active && PathOf(g).EndsWith(path) && --n == 0) return g;
+		return null;
+	}
+
+	static string PathOf(GameObject g) { return (g.transform.parent == null ? "" : PathOf(g.transform.parent.gameObject)) + "/" + g.name; }
 
 	// Where the object is on the screen: through the UI camera it stands under (or whose view holds it), else Camera.main.
 	static Vector3 ScreenPoint(GameObject go)

@@ -67,6 +67,8 @@ public static class Scenes
 
 	static T Off<T>(T c) where T : Component { hidden.Add(c.gameObject); return c; }
 
+	static void Art(GameObject g) { g.AddComponent<PackedSprite>(); }
+
 	static void At(Component c, float x, float y, float z) { c.transform.localPosition = new Vector3(x, y, z); }
 
 	// The controls the filler made under a script's object go onto the panel that slides them, as the editor holds them.
@@ -134,7 +136,7 @@ public static class Scenes
 		Off(UI<DiaPackageBuy18>("DiaPackageBuy18_iPad"));
 		Off(UI<PackageBuy>("PackageBuy"));
 		At(UI<PaymentWindow>("PaymentWindow"), 1500f, 0f, 0f);
-		At(UI<MissionCompletePopup>("MissionCompletePopup"), 1000f, 0f, 200f);
+		MissionComplete();
 		TopMenuWindow top = UI<TopMenuWindow>("TopMenuWindow");
 		At(top, 0f, 300f, 500f);
 		MissionWindow mission = UI<MissionWindow>("MissionWindow");
@@ -165,15 +167,24 @@ public static class Scenes
 		UI<btnOff>("btnOff");
 		TTRobby tt = UI<TTRobby>("TTRobby");
 		foreach (Window w in wm.window) Fill.Script(w, scene);
+		hidden.Add(mission.IconNew_Mission.gameObject);	// the code shows it while claimable missions wait
+		ready.TextPrice.transform.parent = ready.IconDia.transform;	// each price shows with its money's icon
+		ready.TextGoldPrice.transform.parent = ready.IconGold.transform;
 		tt.readyBtn = mission.BtnReady.gameObject;
 		tt.startBtn = ready.BtnStart.gameObject;
 		tt.btnMap = map.BtnMap[0].gameObject;
+		Fill.Script(tt, scene);
+		Art(tt.arrow); foreach (GameObject g in tt.caseimg) Art(g);	// the tutorial's arrow and panels are pictures
 		Fill.Script(top, scene);
 		for (int i = 0; i < top.OilCount.Length; i++)
 		{
 			top.OilCount[i].transform.parent = top.OilMaxCount[i].transform;
 			At(top.OilCount[i].transform, 0f, 0f, -1f);
 		}
+		// the oil refill popup holds its OK and Cancel buttons and waits inactive
+		top.BtnOK.transform.parent = top.OilRechargePopup.transform;
+		top.BtnCancel.transform.parent = top.OilRechargePopup.transform;
+		hidden.Add(top.OilRechargePopup);
 		Gather(mission, mission.Left);
 		Gather(ready, ready.Right, ready.Left, ready.Bottom);
 		Gather(store, store.Right, store.Left, store.Bottom);
@@ -190,6 +201,15 @@ public static class Scenes
 		At(upgrade.Center.transform, 800f, 0f, 0f); At(upgrade.Bottom.transform, -319f, -300f, 0f);
 	}
 
+	// The mission-complete popup waits off screen; its receive rows wait inactive until a mission check shows them.
+	static void MissionComplete()
+	{
+		MissionCompletePopup popup = UI<MissionCompletePopup>("MissionCompletePopup");
+		At(popup, 1000f, 0f, 200f);
+		Fill.Script(popup, scene);
+		foreach (UIButton b in popup.BtnReceive) hidden.Add(b.gameObject);
+	}
+
 	// A list item prefab (UIScrollList.CreateItem clones it): the item script and its container.
 	static T ListItem<T>(string name) where T : Component
 	{
@@ -204,7 +224,7 @@ public static class Scenes
 		mm.mapList = Prefabs.Maps();
 		mm.startPoint = Prefabs.Prefab("StartPoint", typeof(MeshRenderer));
 		Root("EventManager", typeof(EventManager)).GetComponent<EventManager>().elements = Prefabs.Elements();
-		At(UI<MissionCompletePopup>("MissionCompletePopup"), 1000f, 0f, 200f);
+		MissionComplete();
 		Off(UI<DiaPackageBuy18>("DiaPackageBuy18"));
 		Off(UI<DiaPackageBuy18>("DiaPackageBuy18_iPad"));
 		Off(UI<DiaPackageBuy18Continue>("DiaPackageBuy18Continue"));
@@ -216,7 +236,10 @@ public static class Scenes
 		InGameUI hud = UI<InGameUI>("InGameUI");
 		hud.CamUI = cam.GetComponent<Camera>();
 		hud.CamMain = main;
-		UI("MoveController", typeof(MoveController));
+		MoveController move = UI<MoveController>("MoveController");
+		Fill.Script(move, scene);
+		At(move.BtnLeft, -300f, -200f, 0f);	// the steering buttons in the bottom corners, clear of the HUD's buttons
+		At(move.BtnRight, 300f, -200f, 0f);
 		UI("BoosterTimmer", typeof(BoosterTimmer), typeof(MeshRenderer));
 		UI("SpeedGauge", typeof(SpeedGaugeEffect));
 		UI("IndeDia", typeof(IndeDia));
@@ -235,13 +258,17 @@ public static class Scenes
 		Prefabs.Obj("EndingPanel", tt.endingPopup, typeof(TTcItem));
 		hidden.Add(tt.endingPopup);
 		Fill.Script(hud, scene);
+		Off(hud.OilEff);	// the oil splash shows itself when the car drives through oil
 		Fill.Script(result, scene);
 		tt.btnBoost = hud.BtnBoost;
 		tt.btnFever = hud.BtnFever;
+		Fill.Script(tt, scene);
+		Art(tt.frame); foreach (GameObject g in tt.objText) Art(g);	// the stage texts and their frame are pictures
 		Fill.Script(loading, scene);
 		Gather(loading, loading.sprite.gameObject);
 		At(loading.sprite.transform, 0f, 0f, 200f);
 		Gather(result, result.ObjResult, result.BackgroundUnder);
+		At(result.BuyCarPopup, 1000f, 0f, 8f);	// the car offer waits off screen until SetPopupIndex
 		At(result.BackgroundUnder.transform, -2000f, 0f, 1f);
 		At(result.ObjResult.transform, 1000f, 35f, 0f);
 	}

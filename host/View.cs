@@ -1,5 +1,5 @@
 // The host's `show`: the active objects as an indented tree, each with what a player would see of it (a text, a
-// number, a sprite's frame and fade, a bar's value, a button, a playing sound, a model, a car's velocity) and where it
+// number, a sprite's frame and fade, a bar's value, a button, a playing sound and its volume, a model, a car's velocity) and where it
 // stands (local position). Objects that show nothing and have nothing shown under them are left out; `show` without
 // a name also leaves out the UI that waits off screen.
 using System.Collections.Generic;
@@ -83,7 +83,7 @@ public static class View
 		Rigidbody body = go.GetComponent<Rigidbody>();
 		if (body != null) parts.Add("velocity (" + F(body.velocity.x) + ", " + F(body.velocity.y) + ", " + F(body.velocity.z) + ")");
 		AudioSource audio = go.GetComponent<AudioSource>();
-		if (audio != null && audio.isPlaying) parts.Add("playing");
+		if (audio != null && audio.isPlaying) parts.Add("playing" + (audio.volume < 0.995f ? " volume " + F(audio.volume) : ""));
 		Renderer model = go.GetComponent<Renderer>();
 		if (model != null && model.enabled && parts.Count == 0) parts.Add("model");
 		if (parts.Count == 0) return null;

@@ -247,8 +247,9 @@ public class TTRobby : MonoBehaviour
 						back_Under.gameObject.SetActiveRecursively( false );
 
 
-						if(arrow.gameObject.active == true)
+						if(setPosition == true)
 						{
+							setPosition = false;
 							if(WindowManager.instance.curWnd != Window.Main.MapSelect)
 							{
 								WindowManager.instance.Close(Window.Main.MapSelect);

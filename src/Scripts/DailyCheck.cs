@@ -35,8 +35,10 @@ public class DailyCheck : MonoBehaviour {
         transform.localPosition = new Vector3(0, 0, 310);
         if(subtraction.Days != 1) { //오늘 날짜가 마지막 날짜랑 비슷하지 않으면 초기화
             PlayerData.instance.myInfo.cAttend = 0;
+            for (int i = 1; i < 8; i++) PlayerData.instance.myInfo.dailyCheck[i] = false; // a new streak takes its days again
         }
-        PlayerData.instance.myInfo.cAttend++;
+        if (PlayerData.instance.myInfo.cAttend == 0 || PlayerData.instance.myInfo.dailyCheck[PlayerData.instance.myInfo.cAttend]) // one step a day: not again before today's is taken
+            PlayerData.instance.myInfo.cAttend++;
         for (int i = 1; i < 8; i++) { // 다 받아진 애들은 체크 표시 
             if(PlayerData.instance.myInfo.dailyCheck[i]) {
                 Icon[i].gameObject.SetActiveRecursively(false);

@@ -406,10 +406,7 @@ public class ReadyWindow : Window
 			IconGold.SetActiveRecursively(false);
 			TextPackage.gameObject.SetActiveRecursively(false);
 			
-			PlayerData.instance.myInfo.currentCar.Set(selectCar);
-			PlayerData.instance.myInfo.currentCar.engineID = car.engineID;
-			PlayerData.instance.myInfo.currentCar.boosterCntID = car.boosterCntID;
-			PlayerData.instance.myInfo.currentCar.boosterTimeID = car.boosterTimeID;
+			PlayerData.instance.myInfo.curCarIndex = car.carID;
 			
 			Data_Engine _selectEngine = null;
 			Data_BoosterTime _selectBoosterTime = null;

@@ -74,7 +74,8 @@ public partial class UIButton : AutoSpriteControlBase
 		m_controlIsEnabled = s != CONTROL_STATE.DISABLED;
 	}
 
-	// The delegate runs first (it may rewrite ptr.evt); the method is called at once, by name, private ones too.
+	// The delegate runs first (it may rewrite ptr.evt); the method, found by name (private ones too), is invoked as EZ GUI
+	// does (MonoBehaviour.Invoke, no delay): it runs after this frame's Updates, before the scene changes at its end.
 	public override void OnInput(ref POINTER_INFO ptr)
 	{
 		if (!m_controlIsEnabled) return;
@@ -88,8 +89,7 @@ public partial class UIButton : AutoSpriteControlBase
 			Debug.LogError("Trying to Invoke method: " + scriptWithMethodToInvoke.GetType().Name + "." + methodToInvoke + " couldn't be called.");
 			return;
 		}
-		try { m.Invoke(scriptWithMethodToInvoke, null); }
-		catch (TargetInvocationException e) { Debug.LogError(e.InnerException.ToString()); }
+		scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 	}
 }
 

@@ -25,7 +25,7 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }	// the body hit, as Unity gives it
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 	}
 
@@ -55,9 +55,10 @@ namespace UnityEngine
 			List<Collider[]> enter = new List<Collider[]>(), exit = new List<Collider[]>();
 			for (int i = 0; i < n; i++)
 			{
-				for (int j = i + 1; j < n; j++)
+				if (rb[i] == null) continue;
+				for (int j = 0; j < n; j++)
 				{
-					if (rb[i] == null && rb[j] == null || !cols[i].isTrigger && !cols[j].isTrigger || ReferenceEquals(rb[i], rb[j])) continue;
+					if (rb[j] != null && j <= i || !cols[i].isTrigger && !cols[j].isTrigger || ReferenceEquals(rb[i], rb[j])) continue;
 					if (min[i].x > max[j].x || min[j].x > max[i].x || min[i].y > max[j].y || min[j].y > max[i].y
 						|| min[i].z > max[j].z || min[j].z > max[i].z) continue;
 					Collider a = cols[i], b = cols[j];
@@ -86,15 +87,23 @@ namespace UnityEngine
 			if (r != null && r.gameObject != g) r.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
 		}
 
+		// The colliders of the scene, gathered again when a frame or fixed step begins or an object is made.
+		static List<Collider> known = new List<Collider>();
+		static double knownAt = -1;
+		static int knownFrame = -1;
+		static GameObject knownLast;
+
 		static List<Collider> Live()
 		{
-			List<Collider> list = new List<Collider>();
-			foreach (Object o in Object.FindObjectsOfType(typeof(Collider)))
+			GameObject last = Engine.objects.Count > 0 ? Engine.objects[Engine.objects.Count - 1] : null;
+			if (knownFrame != Time.frame || knownAt != Time.fixedNow || !ReferenceEquals(knownLast, last))
 			{
-				Collider c = (Collider)o;
-				if (c.enabled && c.gameObject.active) list.Add(c);
+				known.Clear();
+				foreach (GameObject g in Engine.objects)
+					foreach (Component c in g.components) if (c is Collider) known.Add((Collider)c);
+				knownFrame = Time.frame; knownAt = Time.fixedNow; knownLast = last;
 			}
-			return list;
+			return known.FindAll(c => !c.m_destroyed && c.enabled && c.gameObject.active);
 		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance)

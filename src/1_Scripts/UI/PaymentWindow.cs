@@ -326,7 +326,7 @@ public class PaymentWindow : MonoBehaviour {
                 }
                 else
                 {
-                    if (buytype == 4)   //18package
+                    if (buytype == 4 && Application.loadedLevelName != "MainMenu")   //18package
                     {
                         SceneManager.instance.inGameUI.ContinueEff.DiaPackage18.gameObject.SetActiveRecursively(false);
                     }

@@ -71,11 +71,11 @@ public class MissionListItem : MonoBehaviour {
 			{
 				Data_LvExp lvExp = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1);
 				
-				while(PlayerData.instance.myInfo.exp >= lvExp.Exp)
+				while(PlayerData.instance.myInfo.level < DataManager.instance.DT_LvExp.Count && PlayerData.instance.myInfo.exp >= lvExp.Exp)
 				{
 					PlayerData.instance.myInfo.exp = PlayerData.instance.myInfo.exp - lvExp.Exp;
 					PlayerData.instance.myInfo.level++;
-					lvExp = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1);
+					lvExp = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1) ?? lvExp;	// the last level has no next row
 					
 					if (WindowManager.instance != null)
 					{

@@ -1794,7 +1794,6 @@ public class SceneManager : MonoBehaviour
                 PlayerData.instance.myInfo.money += data.Add_Reward;
 
                 SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
-                return;
             }
 
             switch (data.Add_Type)
@@ -2137,7 +2136,7 @@ public class SceneManager : MonoBehaviour
         for (int i = 0; i < PlayerData.instance.myInfo.myMissionLevel.Count; i++)
         {
             if (PlayerData.instance.myInfo.myMissionLevel[i] == 0 &&
-                PlayerData.instance.myInfo.missionType.Contains(i))
+                PlayerData.instance.myInfo.missionType.Contains(i + 1))
             {
                 PlayerData.instance.myInfo.missionType[i] = 0;
             }

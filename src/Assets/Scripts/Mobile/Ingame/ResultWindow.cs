@@ -111,6 +111,7 @@ public class ResultWindow : MonoBehaviour
 				{
 					SetText( eResultText.eResultText_Level, (int) PlayerData.instance.myInfo.level );
 					ExpBar.Value						= 1.0f;
+					if( ObjResult.transform.localPosition.x < 0.1f )	state	= Act.Act_PopupWait;		// top level: no exp to fill
 				}
 				break;
 
@@ -367,7 +368,7 @@ public class ResultWindow : MonoBehaviour
 		PlayerData.instance.myInfo.level++;
 		PlayerData.instance.myInfo.exp	= 0f;
 		SetText( eResultText.eResultText_Level, (int) PlayerData.instance.myInfo.level );
-		state							= Act.Act_LevelUp;
+		state							= PlayerData.instance.myInfo.level < DataManager.instance.DT_LvExp.Count ? Act.Act_LevelUp : Act.Act_PopupWait;	// the top level has no next row
 	}
 
 	void BtnInputDelegate( ref POINTER_INFO ptr )

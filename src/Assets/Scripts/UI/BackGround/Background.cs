@@ -67,6 +67,7 @@ public class Background : MonoBehaviour
             {
                 obj.transform.localPosition = Vector3.zero;
                 obj.SetActiveRecursively(true);
+                curCar = new KeyValuePair<int, GameObject>(list[i].ID, obj);
             }
 
             if (list[i].ID == 10404 || list[i].ID == 10405)
@@ -87,7 +88,6 @@ public class Background : MonoBehaviour
 
         nCurListIndex = 0;
         curList = carsGroupByClass[nCurListIndex];
-        curCar = curList[0];
 
 
     }

@@ -27,6 +27,7 @@ public class LevelUpPopup : MonoBehaviour {
 		if(onClickOK != null)
 		{
 			onClickOK();
+			onClickOK = null;	// set for this level-up only (the result screen sets it again for its next one)
 		}
 		PlayerData.instance.myInfo.cash+=1;
 		if(WindowManager.instance != null)

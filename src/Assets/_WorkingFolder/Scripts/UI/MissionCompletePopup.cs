@@ -74,6 +74,7 @@ public class MissionCompletePopup : MonoBehaviour {
 
 		for(int a = 0; a < 3; ++a) {
 			removeMissionList[a] =-1;
+			BtnReceive[a].gameObject.SetActiveRecursively(false);	// the next check shows only its own rows
 		}
 
 		System.Collections.Generic.List<MissionInfo> mlist = SceneManager.instance.GetMissions();
@@ -135,11 +136,11 @@ public class MissionCompletePopup : MonoBehaviour {
 		
 		if(PlayerData.instance.myInfo.level < DataManager.instance.DT_LvExp.Count) {
 			Data_LvExp ld = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1);
-			while(PlayerData.instance.myInfo.exp >= ld.Exp) {
+			while(PlayerData.instance.myInfo.level < DataManager.instance.DT_LvExp.Count && PlayerData.instance.myInfo.exp >= ld.Exp) {
 				PlayerData.instance.myInfo.exp = PlayerData.instance.myInfo.exp - ld.Exp;
 				PlayerData.instance.myInfo.level++;
 				
-				ld = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1);			
+				ld = DataManager.instance.GetLvExp((int)PlayerData.instance.myInfo.level + 1) ?? ld;	// the last level has no next row
 				
 				if(WindowManager.instance != null) {
 					WindowManager.instance.WndTop.textGold.Text = PlayerData.instance.myInfo.money.ToString();

@@ -690,7 +690,7 @@ public class Player : Car
 		}
 
 		rigidbody.velocity = velocity;
-		rigidbody.AddForce(carForce, ForceMode.VelocityChange); 
+		rigidbody.AddForce(carForce, ForceMode.Acceleration); 
 
 	}
 
