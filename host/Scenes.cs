@@ -264,6 +264,7 @@ public static class Scenes
 		tt.btnFever = hud.BtnFever;
 		Fill.Script(tt, scene);
 		Art(tt.frame); foreach (GameObject g in tt.objText) Art(g);	// the stage texts and their frame are pictures
+		foreach (GameObject g in new[] { tt.energyimg, tt.carimg, tt.freeDrive }) { Art(g); hidden.Add(g); }	// the board's goals wait for their stage
 		Fill.Script(loading, scene);
 		Gather(loading, loading.sprite.gameObject);
 		At(loading.sprite.transform, 0f, 0f, 200f);

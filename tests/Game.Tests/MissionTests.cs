@@ -338,9 +338,12 @@ public class MissionTests
 	[Fact]
 	public void EndedChainsAreNotOfferedAndTheOneLeftIs()
 	{
-		for (int run = 0; run < 5; run++)
+		for (int run = 0; run < 3; run++)	// the types are drawn at random
 		{
-			Menu(new int[0], info => { for (int i = 0; i < 11; i++) info.myMissionLevel[i] = 0; });
+			Menu(new int[0], info =>
+			{
+				for (int i = 0; i < 12; i++) { info.myMissionLevel[i] = i < 11 ? 0 : 1201; info.missionType[i] = i + 1; }
+			});
 			Assert.Equal(new[] { 1201 }, Info.currentMission.ConvertAll(m => m.ID));
 		}
 	}

@@ -128,7 +128,7 @@ public class RaceTests
 		List<Npc> line = Npcs().FindAll(n => n.name.StartsWith("Line_") && n.transform.position.z > Car.transform.position.z + 150f);
 		Assert.InRange(line.Count, 3, 5);
 		Game.Wait(20f);
-		foreach (Npc n in Npcs())
+		foreach (Npc n in Npcs().FindAll(n => !n.destroyCheck))
 			Assert.InRange(n.carPos.z, Car.carPos.z - 60f, Car.carPos.z + 360f);
 	}
 

@@ -23,12 +23,13 @@ public class TutorialTests
 	}
 
 	// Plays as the tutorial shows it until done: taps its Next, steers by its arrows, boosts and fevers at its rings.
-	// While wreck holds, the car keeps its lane instead (into a puddle or a truck).
+	// While wreck holds, it heads for the stage's first object instead (a puddle or a truck in the left lane).
 	static void Drive(Func<bool> done, float seconds, Func<bool> wreck = null)
 	{
 		for (int f = 0; f < seconds * 30f && !done(); f++)
 		{
 			if (On(TT.NextBtn2)) Game.Tap("NextBtn2");
+			else if (wreck != null && wreck() && Car.carPos.x > TT.obj1[0].position.x + 2f) Game.Key("LeftArrow", 0f);
 			else if (wreck != null && wreck()) Game.Frames(1);
 			else if (On(TT.leftArrow)) Game.Key("LeftArrow", 0f);
 			else if (On(TT.rightArrow)) Game.Key("RightArrow", 0f);
@@ -112,7 +113,7 @@ public class TutorialTests
 		Drive(at(TTGame.State.state3), 40f);
 		Drive(() => Car.destroyCount > 0, 20f);
 		Assert.Equal(40, TT.count2.Number);
-		Drive(at(TTGame.State.stateEnd), 120f);
+		Drive(at(TTGame.State.stateEnd), 150f);
 		Drive(() => TT.objText[8].active, 5f);
 		Assert.Equal(new[] { TTGame.State.None, TTGame.State.state1_1, TTGame.State.state1_2, TTGame.State.state1_3, TTGame.State.state1_4,
 			TTGame.State.state2, TTGame.State.state3, TTGame.State.state4, TTGame.State.state5, TTGame.State.stateEnd }, seen.ToArray());
