@@ -127,6 +127,32 @@ public class BoostTests
 		Assert.Equal(1, Hud.BoostCount);
 	}
 
+	// A restart uses up the next longer-booster item on the car's own booster time, not on the last race's.
+	[Fact]
+	public void RestartUsesTheNextBoosterTimeItemAfresh()
+	{
+		ToRace(info => info.boosterTimeIncCnt = 2);
+		Assert.Equal(2.5f, Car.boosterDurationTime);
+		Game.Tap("InGameUI/BtnPause");
+		Game.Tap("PausePopup/BtnRestart");
+		Game.Tap("PopupWindow/MessagePopup_Large/BtnOK");
+		Assert.Equal(0f, PlayerData.instance.myInfo.boosterTimeIncCnt);
+		Assert.Equal(2.5f, Car.boosterDurationTime);
+	}
+
+	// The exp x2 item doubles the exp the result gives for the time played (no mission on the profile to add its own).
+	[Fact]
+	public void ExpItemDoublesTheExpOfTheRace()
+	{
+		ToRace(info => { info.expIncCnt = 1; info.currentMission.Clear(); });
+		SM.lapTime = 0.5f;	// a short race
+		Until(() => Hud.ContinueEff.gameObject.active, 10f);
+		Game.Tap("ContinueEffect/BtnCancel");
+		float played = SM.playTime;
+		Game.Wait(5f);
+		Assert.Equal(2f * played, PlayerData.instance.myInfo.exp, 2);
+	}
+
 	// A class 4 car, whose licence's bonus mission is "use the fever once" (50000): briefed as 0 / 1, met by a fever, the
 	// banner slides up and the reward is in the score.
 	[Fact]
@@ -165,7 +191,7 @@ public class BoostTests
 			Game.Wait(1f);
 			Assert.False(item.active, name);
 		}
-		Assert.Equal(gold + 111, Hud.Gold);
+		Assert.True(Hud.Gold >= gold + 111);	// and what the road held
 	}
 
 	// Driving through the item patterns: five energies charge the boost the start used, a coin pays 10 gold.

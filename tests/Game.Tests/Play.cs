@@ -16,6 +16,7 @@ public static class Play
 	{
 		dir = dir ?? NewDataFolder();
 		Game.Boot(dir);
+		UnityEngine.Random.seed = 7;	// the same traffic, pickups and rolls on every run
 		Game.Wait(10.5f);
 		Game.Tap(null);
 		Game.Wait(1f);

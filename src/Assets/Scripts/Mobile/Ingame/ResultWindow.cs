@@ -102,6 +102,7 @@ public class ResultWindow : MonoBehaviour
 						state								= Act.Act_LevelUp;
 						if( !PlayerData.instance.myInfo.tt_InGame[0] )	SceneManager.instance.playTime		= 0f;
 						fExpValue							= SceneManager.instance.playTime;
+						if( SceneManager.instance.playerC.itemUse_Exp2x == 99f )	fExpValue	*= 2f;		// the exp x2 item bought for this race
 						fExpValueDivision					= fExpValue / 10.0f;
 						Data_LvExp exp						= DataManager.instance.GetLvExp( (int) PlayerData.instance.myInfo.level + 1 );
 						ExpBar.Value						= PlayerData.instance.myInfo.exp / exp.Exp;

@@ -285,6 +285,7 @@ public class Player : Car
 			itemUse_Exp2x = 0.0f;
 			itemUse_BoosterDirect = 0.0f;
 			itemUse_BoosterTimeUp = 0.0f;
+			boosterDurationTime = BoostMaxValue;	// the car's own time, before BuyItemSetting adds the item's 0.5 again
 			itemUse_DestroyScoreInc = 0.0f;
 			itemUse_ItemInc = 0.0f;
 		}
