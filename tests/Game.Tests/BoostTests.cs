@@ -13,16 +13,7 @@ public class BoostTests
 	static void ToRace(Action<MyInfo> change = null)
 	{
 		Play.ToMenuPastTutorial(change);
-		Game.Tap("BtnReady");
-		Game.Wait(1f);
-		Game.Tap("BtnStart");
-		Game.Wait(1f);
-		Game.Tap("BtnMap0");
-		Game.Wait(1f);
-		Game.Tap("GameStartBtn");
-		Game.Wait(5f);
-		Game.Tap("Loading");
-		Game.Wait(4.5f);
+		Play.ToRace();
 		Assert.True(SM.gameStart);
 	}
 

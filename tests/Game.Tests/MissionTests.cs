@@ -55,14 +55,7 @@ public class MissionTests
 	static void Race(int score = -1)
 	{
 		Game.Tap("PackageBuy/BtnClose");
-		Game.Tap("MissionWindow/Left/BtnReady");
-		Game.Wait(1f);
-		Game.Tap("ReadyWindow/Right/BtnStart");
-		Game.Wait(1f);
-		Game.Tap("MapSelectWindow/Center/BtnMap0");
-		Game.Wait(1f);
-		Game.Tap("MapSelectWindow/Center/SimplicityStore/GameStartBtn");
-		Game.Wait(5f);
+		Play.ToRace(0, false);
 		Game.Tap("Loading");
 		for (int i = 0; i < 140 && !SceneManager.instance.inGameUI.ContinueEff.gameObject.active; i++) Game.Wait(0.5f);
 		if (score >= 0) SceneManager.instance.inGameUI.Score = score;

@@ -36,4 +36,21 @@ public static class Play
 		SaveDataManager.SavePlayerInfo(info);
 		return ToMenu(dir);
 	}
+
+	// From the menu: Ready, Start, the map, the item store's Start into InGame; with start, the briefing tapped and the
+	// count run out.
+	public static void ToRace(int map = 0, bool start = true)
+	{
+		Game.Tap("MissionWindow/Left/BtnReady");
+		Game.Wait(1f);
+		Game.Tap("ReadyWindow/Right/BtnStart");
+		Game.Wait(1f);
+		Game.Tap("MapSelectWindow/Center/BtnMap" + map);
+		Game.Wait(1f);
+		Game.Tap("MapSelectWindow/Center/SimplicityStore/GameStartBtn");
+		Game.Wait(5f);
+		if (!start) return;
+		Game.Tap("Loading");
+		Game.Wait(4.5f);
+	}
 }

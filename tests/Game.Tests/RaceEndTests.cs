@@ -21,16 +21,7 @@ public class RaceEndTests
 			if (change != null) change(info);
 		});
 		Game.Tap("PackageBuy/BtnClose");
-		Game.Tap("MissionWindow/Left/BtnReady");
-		Game.Wait(1f);
-		Game.Tap("ReadyWindow/Right/BtnStart");
-		Game.Wait(1f);
-		Game.Tap("MapSelectWindow/Center/BtnMap0");
-		Game.Wait(1f);
-		Game.Tap("MapSelectWindow/Center/SimplicityStore/GameStartBtn");
-		Game.Wait(5f);
-		Game.Tap("Loading");
-		Game.Wait(4.5f);
+		Play.ToRace();
 		Assert.True(SM.gameStart);
 	}
 

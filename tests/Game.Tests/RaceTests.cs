@@ -17,19 +17,9 @@ public class RaceTests
 	static void ToRace(int map = 0, bool start = true, Action<MyInfo> change = null)
 	{
 		Play.ToMenuPastTutorial(info => { info.mapBuy = 89; if (change != null) change(info); });
-		Game.Tap("BtnReady");
-		Game.Wait(1f);
-		Game.Tap("BtnStart");
-		Game.Wait(1f);
-		Game.Tap("BtnMap" + map);
-		Game.Wait(1f);
-		Game.Tap("GameStartBtn");
-		Game.Wait(5f);
+		Play.ToRace(map, start);
 		Assert.Equal("InGame", Application.loadedLevelName);
-		if (!start) return;
-		Game.Tap("Loading");
-		Game.Wait(4.5f);
-		Assert.True(SM.gameStart);
+		Assert.True(SM.gameStart || !start);
 	}
 
 	static bool Until(Func<bool> done, float seconds)
