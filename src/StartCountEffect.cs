@@ -82,6 +82,7 @@ public class StartCountEffect : MonoBehaviour {
 	
 	public void CountStart()
 	{
+		StopAllCoroutines();	// a restart: the last race's score counter
 		fTime = 0;
 		state = State.Start;
 	}

@@ -231,19 +231,20 @@ public class PlayerData :　MonoBehaviour
 			float diff = Mathf.Abs((float)ts.TotalSeconds);
 			if(ts.TotalSeconds <= -60f * Mathf.Floor(7.0f))
 			{
-				int rechargeGageCount = (int)(diff / (60.0f * Mathf.Floor(7.0f)));
+				int rechargeGageCount = (int)(diff / (60.0f * Mathf.Floor(7.0f))) + 1;
 				for(int i = 0;i < rechargeGageCount;i ++)
 				{
 					if(myInfo.oil < myInfo.MAX_CHARGE_OIL )
 						myInfo.oil += 1.0f;
 				}
 				
-				myInfo.oilTime = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+				myInfo.oilTime = aimTime.AddMinutes(Mathf.Floor(7.0f) * rechargeGageCount).ToString("MM/dd/yyyy HH:mm:ss");
 			}
 			else if(diff > 1.0f)
 			{
 				DateTime cal1 = DateTime.Now;
-				cal1.AddSeconds(ts.TotalSeconds);
+				cal1 = cal1.AddSeconds(ts.TotalSeconds);
+				myInfo.oil += 1.0f;
 				myInfo.oilTime = cal1.ToString("MM/dd/yyyy HH:mm:ss");
 			}
 			else

@@ -353,6 +353,37 @@ public class BoostTests
 		Assert.Equal(my.money == 1000f, IndeGold.instance.gstate != IndeGold.gState.None);
 	}
 
+	// A car the boss wrecks is counted once, however often the boss runs into the wreck.
+	[Fact]
+	public void CarWreckedByABossIsCountedOnce()
+	{
+		ToRace();
+		Until(() => Boss.instance != null && Boss.instance.bossState != Boss.BossState.Intro, 20f);
+		Npc npc = null;
+		foreach (Npc n in UnityEngine.Object.FindObjectsOfType(typeof(Npc)))
+		{
+			if (npc == null && n.gameObject.active && !n.destroyer && n.liftUp == 0f) npc = n;
+			else n.gameObject.SetActiveRecursively(false);	// no other car in the boss's way
+		}
+		float kills = Kills();
+		for (int i = 0; i < 5; i++)
+		{
+			npc.currentLine = Array.IndexOf(npc.lineOffsets, Mathf.Round(Boss.instance.transform.position.x));	// in the boss's lane
+			npc.transform.position = Boss.instance.transform.position;
+			Game.Frames(1);
+			npc.transform.position = Boss.instance.transform.position + new Vector3(0f, 0f, 50f);
+			Game.Frames(1);
+		}
+		Assert.Equal(kills + 1f, Kills());
+	}
+
+	static float Kills()
+	{
+		float kills = 0f;
+		foreach (float k in SM.npcDestroyCount.Values) kills += k;
+		return kills;
+	}
+
 	[Fact]
 	public void BonusMissionRewardCountsOnlyOnceItsCountIsReached()
 	{

@@ -84,17 +84,25 @@ public class MenuTests
 		Assert.Equal(Window.Main.Mission, WindowManager.instance.GetCurrentWindow());
 	}
 
+	// One oil for each full seven minutes since oilTime, the part of a period already run kept toward the next: a check
+	// that comes late (9 minutes) and a long absence (22 minutes, three periods).
 	[Fact]
 	public void OilComesBackAfterSevenMinutesAndIsSavedButNotPastTheTank()
 	{
 		ToMenu(i => { i.oil = 3; });
-		Info.oilTime = Stamp(DateTime.Now.AddMinutes(-7));
+		Info.oilTime = Stamp(DateTime.Now.AddMinutes(-9));
 		Game.Wait(1.1f);
 		Assert.Equal(4f, Info.oil);
 		Assert.True(Top.OilCount[3].gameObject.active);
 		Assert.Equal(4f, SaveDataManager.LoadPlayerInfo().oil);
 		Game.Wait(1f);
-		Assert.Matches("^0[67]:[0-5][0-9]$", Top.textOil.Text);	// the next seven minutes
+		Assert.Matches("^0[45]:[0-5][0-9]$", Top.textOil.Text);	// five minutes left of the next seven
+		Info.oil = 3;
+		Info.oilTime = Stamp(DateTime.Now.AddMinutes(-22));
+		Game.Wait(1.1f);
+		Assert.Equal(6f, Info.oil);
+		Game.Wait(1f);
+		Assert.Matches("^0[56]:[0-5][0-9]$", Top.textOil.Text);
 		Info.oil = 7;
 		Info.oilTime = Stamp(DateTime.Now.AddMinutes(-30));
 		Game.Wait(1.1f);

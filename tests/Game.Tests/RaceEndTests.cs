@@ -217,6 +217,34 @@ public class RaceEndTests
 		Assert.Equal(money + gold, Info.money);
 	}
 
+	// A restart stops the last race's score counter: below the best score the combo score grows by one counter's step
+	// a frame, as in the first race.
+	[Fact]
+	public void RestartedRaceScoresWithOneCounter()
+	{
+		ToRace(info => info.bestScore = 100000000);
+		float step = ComboStep();
+		Game.Tap("InGameUI/BtnPause");
+		Game.Wait(0.5f);
+		Game.Tap("PausePopup/BtnRestart");
+		Game.Tap("PopupWindow/MessagePopup_Large/BtnOK");
+		Game.Wait(4.5f);
+		Assert.Equal(step, ComboStep());
+	}
+
+	// The smallest growth of the combo score in a frame (a combo adds more).
+	static float ComboStep()
+	{
+		float step = float.MaxValue;
+		for (int i = 0; i < 30; i++)
+		{
+			float combo = SM.comboScore;
+			Game.Frames(1);
+			if (SM.comboScore > combo) step = Mathf.Min(step, SM.comboScore - combo);
+		}
+		return step;
+	}
+
 	[Fact]
 	public void RestartWithoutOilOnlyShowsNotEnoughOil()
 	{

@@ -301,6 +301,7 @@ public class CollisionCheck : MonoBehaviour {
 					Npc targetNpc = target.GetComponent<Npc>();
 					if(targetNpc)
 					{					
+						if(targetNpc.liftUp != 0)return;
 						int carDir = 0; 	
 						if(targetNpc.carPos.x > boss.carPos.x)
 						{
