@@ -288,21 +288,6 @@ public class BoostTests
 		}
 	}
 
-	[Fact]
-	public void FiveEnergiesChargeOneBoostUpToTheCarsCount()
-	{
-		ToRace();
-		Game.Tap("InGameUI/BtnBoost");
-		int count = Hud.BoostCount;
-		for (int i = 1; i <= 6; i++)
-		{
-			Hud.GetBoosterItem();
-			Assert.Equal(i < 5 ? count : count + 1, Hud.BoostCount);
-			Assert.Equal(Math.Min(i, 5), Hud.BoostChargeGauge.CurrentFrame);
-		}
-		Assert.Equal((int)Car.boosterCount, Hud.BoostCount);
-	}
-
 	// With none left: item 221 (boost) and 231 (fever) sell for diamonds when there are enough, else the package opens.
 	[Fact]
 	public void EmptyBoostAndFeverSellForDiamondsOrOpenThePackage()

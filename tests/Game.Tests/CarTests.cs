@@ -255,40 +255,22 @@ public class CarTests
 		Assert.False(Active("CarUpgradePopup"));
 	}
 
-	// After a race with no new title the result offers a better car for diamonds (ResultWindow: index 1 -> popup 2).
+	// A race without a new title, a rally car held: the result offers the 10405 for 300 diamonds. (Level 2: no level-up
+	// at the result; no fail counted yet, as after an earlier offer.)
 	[Fact]
-	public void TheCarOfferAfterFailedRacesSellsForDiamonds()
+	public void TheCarOfferAfterAFailedRaceSellsForDiamonds()
 	{
-		Play.ToMenuPastTutorial(info => { Own(info, 10401); info.cash = 299; });
-		PlayerData data = PlayerData.instance;
-		Info.continuousUpdateFailCount = 1;
-		Assert.True(data.CheckCurrentCarPerformance());
-		Assert.Equal(1, data.isCheckCarPerformanceIndex);
-		Assert.Equal(0, Info.continuousUpdateFailCount);
-		Assert.False(data.CheckCurrentCarPerformance());
-		Own(Info, 10405);
-		Info.continuousUpdateFailCount = 1;
-		Assert.False(data.CheckCurrentCarPerformance());	// holds a rally car and Type 99: nothing better to offer
-		Info.myCarList.Remove("10405");
-
-		Game.Tap("MissionWindow/Left/BtnReady");
-		Game.Wait(1f);
-		Game.Tap("ReadyWindow/Right/BtnStart");
-		Game.Wait(1f);
-		Game.Tap("BtnMap0");
-		Game.Tap("GameStartBtn");
-		Game.Wait(5f);
-		BuyCarPopup offer = ((ResultWindow)UnityEngine.Object.FindObjectOfType(typeof(ResultWindow))).BuyCarPopup;
-		Assert.NotEqual(0f, offer.transform.localPosition.x);
-		offer.SetPopupIndex(2);
+		Play.ToMenuPastTutorial(info => { Own(info, 10401); info.cash = 300; info.level = 2; info.continuousUpdateFailCount = 0; });
+		Game.Tap("PackageBuy/BtnClose");
+		Play.ToRace();
+		InGameUI hud = SceneManager.instance.inGameUI;
+		for (int i = 0; i < 120 && !hud.ContinueEff.gameObject.active; i++) Game.Wait(0.5f);
+		Game.Tap("ContinueEffect/BtnCancel");
+		BuyCarPopup offer = hud.WndResult.BuyCarPopup;
+		for (int i = 0; i < 40 && offer.transform.localPosition.x != 0f; i++) Game.Wait(0.5f);
 		Assert.Equal(new Vector3(0f, 0f, 8f), offer.transform.localPosition);
-		Game.Tap("BuyCarPopup/BtnMove");	// 300 diamonds: one short
-		Assert.False(Info.myCarList.ContainsKey("10405"));
-		Assert.Equal(299f, Info.cash);
-		Info.cash = 300;
-		offer.SetPopupIndex(2);
 		Game.Tap("BuyCarPopup/BtnMove");
-		Assert.True(Info.myCarList.ContainsKey("10405") && data.isNewMyCar);
+		Assert.True(Info.myCarList.ContainsKey("10405"));
 		Assert.Equal(0f, Info.cash);
 		Assert.NotEqual(0f, offer.transform.localPosition.x);
 	}

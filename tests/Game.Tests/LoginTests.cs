@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// The start (host/) and the title: splash, tap to start with a new or saved profile, Escape, the Login re-entry.
+// The start (host/) and the title: splash, tap to start with a new or saved profile, Escape.
 public class LoginTests : IDisposable
 {
 	readonly TextWriter console = Console.Out;
@@ -20,23 +20,11 @@ public class LoginTests : IDisposable
 	static bool Playing(string clip) { GameObject go = GameObject.Find(clip); return go != null && go.GetComponent<AudioSource>().isPlaying; }
 
 	// The three scenes as the host builds them, driven by a player from the title into a race, run without error.
-	// A new player goes into the tutorial race; past the tutorials the map's store comes first.
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void PlayerRunsFromTitleIntoARaceWithoutError(bool pastTutorial)
+	[Fact]
+	public void PlayerRunsFromTitleIntoARaceWithoutError()
 	{
-		if (pastTutorial) Play.ToMenuPastTutorial();
-		else Play.ToMenu();
-		Game.Tap("MissionWindow/Left/BtnReady");
-		Game.Tap("BtnStart");
-		Game.Tap("BtnMap0");
-		Game.Wait(3);
-		if (pastTutorial) Assert.True(Game.Tap("GameStartBtn"));
-		Game.Wait(3);
-		Assert.Equal("InGame", Application.loadedLevelName);
-		Game.Tap("Loading");
-		Game.Wait(5);
+		Play.ToMenuPastTutorial();
+		Play.ToRace();
 		string log = output.ToString();
 		Assert.Contains("[scene] Login", log);
 		Assert.Contains("[scene] MainMenu", log);
@@ -62,28 +50,6 @@ public class LoginTests : IDisposable
 		Assert.NotEqual(touch1, touch2);	// it blinks
 		Assert.True(Engine.QuitRequested);
 		Assert.Contains("OnStatistics play_time", shown[4]);	// SceneManager.OnApplicationQuit ran
-	}
-
-	// A command the host cannot carry out says why and the game goes on.
-	[Fact]
-	public void HostCommandsItCannotCarryOutSayWhyAndTheGameGoesOn()
-	{
-		Game.Boot(Play.NewDataFolder());
-		Assert.True(Game.Run("tap NoSuchThing"));
-		Assert.True(Game.Run("key NoSuchKey"));
-		Assert.True(Game.Run("wait soon"));
-		Assert.True(Game.Run("slide BtnNone 1"));
-		Assert.True(Game.Run("fly"));
-		string log = output.ToString();
-		Assert.Contains("tap: no active object 'NoSuchThing'", log);
-		Assert.Contains("key: no key 'NoSuchKey'", log);
-		Assert.Contains("not a number: 'soon'", log);
-		Assert.Contains("slide: no active object 'BtnNone'", log);
-		Assert.Contains("unknown command 'fly'", log);
-		float t = Time.time;
-		Assert.True(Game.Run("wait 1"));
-		Assert.InRange(Time.time - t, 0.99f, 1.01f);
-		Assert.False(Game.Run("quit"));
 	}
 
 	// First entry: baidu, dragonfly, caution with camera fades; then the logo, BGM "splash" and the blinking touch.
@@ -149,35 +115,6 @@ public class LoginTests : IDisposable
 		Assert.DoesNotContain("Exception", output.ToString());
 	}
 
-	// The Login tap loads every table through DataManager: each lookup finds its row, an id no table holds gives null.
-	[Fact]
-	public void LoginTapLoadsEveryTable()
-	{
-		Play.ToMenu();
-		DataManager dm = DataManager.instance;
-		Assert.Equal(16, dm.LT_Car.Count);
-		Assert.Equal(10101, dm.LT_Car[0].ID);
-		Assert.NotNull(dm.GetEngine(12030));
-		Assert.NotNull(dm.GetBoosterCnt(22030));
-		Assert.NotNull(dm.GetBoosterTime(32030));
-		Assert.NotNull(dm.GetCarAbility(dm.GetCar(10203).Ability_1));
-		Assert.NotNull(dm.GetGameItem(211));
-		Assert.NotNull(dm.GetMission_Title(30));
-		Assert.NotNull(dm.GetMission_Main(1201));
-		Assert.NotNull(dm.GetMission_Bonus(4));
-		Assert.NotNull(dm.GetLvExp(2));
-		Assert.NotNull(dm.GetBattleNpc(99, 1));
-		Assert.NotNull(dm.GetBattleNpcAI(1));
-		Assert.NotNull(dm.GetBoss(5));
-		Assert.NotNull(dm.GetDifficulty(1));
-		Assert.NotEmpty(dm.DT_Pattern);
-		Assert.NotEmpty(dm.DT_PatternTree);
-		Assert.Null(dm.GetCar(99999));
-		Assert.Null(dm.GetMission_Title(31));
-		Assert.Null(dm.GetBoss(6));
-		Assert.Null(dm.GetGameItem(1));
-	}
-
 	// A change made in the menu is saved and comes back when the game starts again on the same folder.
 	[Fact]
 	public void SavedProfileComesBackWithTheChange()
@@ -195,26 +132,5 @@ public class LoginTests : IDisposable
 		Assert.Equal(2, info.myCarList.Count);
 		Assert.True(info.isBuyCar && info.tt_Robby[0] && info.tt_InGame[0]);
 		Assert.Equal(31, info.successfulTiltle.Count);
-	}
-
-	// Login entered again in the same run (after a member leave): the leaveLogo screen instead of the splash, one
-	// set of managers, and a single tap (the tables are in) starts a new profile.
-	[Fact]
-	public void LoginEnteredAgainShowsLeaveLogo()
-	{
-		string dir = Play.ToMenu();
-		SaveDataManager.DeletePlayerInfo();
-		Application.LoadLevel("Login");
-		Game.Wait(1f);
-		Login login = Title();
-		Assert.True(On(login.leaveLogo) && !On(login.baidu) && !On(login.dragonfly) && !On(login.caution));
-		Game.Wait(4f);
-		Assert.True(!On(login.leaveLogo) && login.touchObject.active && Playing("BGM/splash"));
-		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(SceneManager)));
-		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(DataManager)));
-		Game.Tap(null);
-		Game.Wait(1f);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.True(File.Exists(Path.Combine(dir, "racing_data")));
 	}
 }

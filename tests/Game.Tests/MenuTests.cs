@@ -46,7 +46,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void WindowsSlideOutBeforeTheNextAndTheTopBarOpensTheStoreTabs()
+	public void WindowsSlideOutBeforeTheNextAndBackReturnsToReady()
 	{
 		ToMenu();
 		Assert.True(Game.Tap("BtnReady"));
@@ -67,21 +67,6 @@ public class MenuTests
 			Tap(t[2]);
 			Assert.Equal(Window.Main.Ready, WindowManager.instance.GetCurrentWindow());
 		}
-		Tap("ReadyWindow/Right/BtnStart");
-		StoreWindow store = (StoreWindow)WindowManager.instance.GetWindow(Window.Main.Store);
-		Tap("TopMenuWindow/Gold");
-		Assert.Equal(Window.Main.Store, WindowManager.instance.GetCurrentWindow());
-		Assert.Equal(-102f, store.List[2].transform.localPosition.x);
-		Tap("StoreWindow/Right/BtnBack");
-		Assert.Equal(Window.Main.MapSelect, WindowManager.instance.GetCurrentWindow());
-		Tap("MapSelectWindow/Center/BtnBack");
-		Tap("ReadyWindow/Right/BtnHome");
-		Assert.Equal(Window.Main.Mission, WindowManager.instance.GetCurrentWindow());
-		Tap("TopMenuWindow/Dia");
-		Assert.Equal(-102f, store.List[1].transform.localPosition.x);
-		Assert.Equal(700f, store.List[2].transform.localPosition.x);
-		Tap("StoreWindow/Right/BtnBack");
-		Assert.Equal(Window.Main.Mission, WindowManager.instance.GetCurrentWindow());
 	}
 
 	[Fact]

@@ -328,16 +328,18 @@ public class MissionTests
 		Assert.Equal(2, Missions.ListMission.Count);
 	}
 
+	// Two rows held and every other chain ended but one: the open row gets the one left. An ended chain drawn twice
+	// would leave it empty (the draws are random: each chain left in turn gives other draws).
 	[Fact]
 	public void EndedChainsAreNotOfferedAndTheOneLeftIs()
 	{
-		for (int run = 0; run < 3; run++)	// the types are drawn at random
+		for (int left = 4; left < 12; left++)
 		{
-			Menu(new int[0], info =>
+			Menu(new[] { 201, 401 }, info =>
 			{
-				for (int i = 0; i < 12; i++) { info.myMissionLevel[i] = i < 11 ? 0 : 1201; info.missionType[i] = i + 1; }
+				for (int i = 0; i < 12; i++) { info.myMissionLevel[i] = i == left ? i * 100 + 101 : 0; info.missionType[i] = i + 1; }
 			});
-			Assert.Equal(new[] { 1201 }, Info.currentMission.ConvertAll(m => m.ID));
+			Assert.Equal(new[] { 201, 401, left * 100 + 101 }, Info.currentMission.ConvertAll(m => m.ID));
 		}
 	}
 }

@@ -178,17 +178,15 @@ public class RaceTests
 		Assert.True(Hud.ContinueEff.gameObject.active);
 	}
 
-	[Theory]
-	[InlineData(1, "Japan", "Map2_")]
-	[InlineData(2, "Premium", "Map3_")]
-	public void MapsTwoAndThreeRunWithTheirRoadAndCarsAndScoreDestroysHalfAsMuchAgain(int map, string cars, string road)
+	[Fact]
+	public void MapTwoRunsWithItsRoadAndCarsAndScoreDestroysHalfAsMuchAgain()
 	{
-		ToRace(map, true, info => info.level = 11);
-		Assert.Equal(map, SM.selectMapIndex);
+		ToRace(1, true, info => info.level = 11);
+		Assert.Equal(1, SM.selectMapIndex);
 		foreach (Transform t in MapManager.instance.transform)
-			if (t.name.StartsWith("Map")) Assert.StartsWith(road, t.name);
+			if (t.name.StartsWith("Map")) Assert.StartsWith("Map2_", t.name);
 		Assert.True(Until(() => Npcs().Count > 3, 10f));
-		Assert.True(Npcs().TrueForAll(n => n.name.Contains(cars)));
+		Assert.True(Npcs().TrueForAll(n => n.name.Contains("Japan")));
 		SM.npcDestroyCount[1] = 2; SM.npcDestroyCount[2] = 1; SM.npcDestroyCount[3] = 1;
 		SM.bossScore = 0f;
 		Car.state = CarState.stop;

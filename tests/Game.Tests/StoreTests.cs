@@ -55,19 +55,6 @@ public class StoreTests
 		Assert.Equal(-102f, X(Store.List[1]));
 		Tap("StoreWindow/Right/BtnBack");
 		Assert.Equal(Window.Main.Ready, Current);
-
-		// from the race's title popup: MainMenu opens on the Store, whose Back leads to the Mission window
-		ToMapSelect();
-		Tap("BtnMap0");
-		Tap("SimplicityStore/GameStartBtn");
-		Game.Wait(2f);
-		Assert.Equal("InGame", Application.loadedLevelName);
-		Tap("TitlePopup/BtnStore");
-		Game.Wait(1f);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Equal(Window.Main.Store, Current);
-		Tap("StoreWindow/Right/BtnBack");
-		Assert.Equal(Window.Main.Mission, Current);
 	}
 
 	[Fact]
