@@ -53,8 +53,8 @@ public static class Game
 		Console.WriteLine("[scene] " + level);
 	}
 
-	// Touches the object named (a name or a path, among active objects; NAME#N the N-th of them, as the rows of a list
-	// share their names) or, without a name, the screen centre.
+	// Touches the object named (a name or a path, among active objects on screen as `show` shows them; NAME#N the N-th
+	// of them, as the rows of a list share their names) or, without a name, the screen centre.
 	public static bool Tap(string name)
 	{
 		Vector3 at = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
@@ -64,6 +64,11 @@ public static class Game
 			if (go == null)
 			{
 				Console.WriteLine("tap: no active object '" + name + "'");
+				return false;
+			}
+			if (!View.OnScreen(go))
+			{
+				Console.WriteLine("tap: '" + name + "' is off screen");
 				return false;
 			}
 			at = ScreenPoint(go);

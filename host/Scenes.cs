@@ -1,14 +1,15 @@
 // The three scenes (Login, MainMenu, InGame) as the editor would hold them, and no more: the root objects with their
 // scripts in the order their Start calls need, which ones start inactive or hidden off screen, the links between
 // scene objects that the code does not make itself, and the prefabs the scripts point to. Engine.SceneBuilder.
-// The UI lives under an orthographic UI camera away from the road (UIPosition); the rest is left to the filler.
+// The UI lives under an orthographic UI camera beside the road (UIPosition), whose view still holds the world point
+// the lobby tutorial moves the map button to (TTRobby, State8); the rest is left to the filler.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class Scenes
 {
-	public static readonly Vector3 UIPosition = new Vector3(0f, 1000f, 0f);
+	public static readonly Vector3 UIPosition = new Vector3(-500f, 0f, 0f);
 
 	static Dictionary<Type, List<Component>> scene;
 	static List<GameObject> roots, hidden;
@@ -130,7 +131,9 @@ public static class Scenes
 	{
 		MainCamera();
 		Background bg = Root("Background", typeof(Background)).GetComponent<Background>();
-		Off(UI<OptionPopup>("OptionPopup"));
+		OptionPopup option = Off(UI<OptionPopup>("OptionPopup"));
+		Fill.Script(option, scene);
+		At(option.WndTerm, 1500f, 0f, 0f);	// the terms wait at their closed position (TermWindow.OnClickOK)
 		Off(UI<CarUpgradePopup>("CarUpgradePopup"));
 		Off(UI<DiaPackageBuy18>("DiaPackageBuy18"));
 		Off(UI<DiaPackageBuy18>("DiaPackageBuy18_iPad"));

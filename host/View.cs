@@ -30,6 +30,14 @@ public static class View
 		foreach (string l in lines) System.Console.WriteLine(l);
 	}
 
+	// What `show` shows as on screen: the object and each one above it (a tap reaches only these).
+	public static bool OnScreen(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (OffScreen(t.gameObject)) return false;
+		return true;
+	}
+
 	// onScreen: leave out the UI objects that wait off screen (beyond a quarter screen from its edges)
 	static void Tree(GameObject go, int depth, List<string> lines, bool onScreen)
 	{

@@ -1,5 +1,8 @@
 // Stand-in for the Baidu payment and statistics wrapper (BaiduManager). No store is reached: every purchase is
-// answered unpaid (callback false). Statistics are written as a log line. phoneType 0 (phone), freePass false.
+// answered unpaid (callback false). As the payment screen does, the app is taken away before the answer and brought
+// back after it (OnApplicationPause true, then false), and a paid answer credits the item's diamonds to the player
+// before the callback. Statistics are written as a log line. phoneType 0 (phone), freePass false.
+// Built into src/Game.csproj, as it reads the game's PlayerData and DataManager.
 using UnityEngine;
 
 public partial class BaiduManager : MonoBehaviour
@@ -31,7 +34,11 @@ public partial class BaiduManager : MonoBehaviour
 	public void OnBuyItem(int itemId, onComplete_BaiduDelegate callback)
 	{
 		Debug.Log("BaiduManager.OnBuyItem " + itemId + (testAnswerPaid ? " paid" : " unpaid"));
+		Engine.Broadcast("OnApplicationPause", true);
+		if (testAnswerPaid)
+			PlayerData.instance.myInfo.cash += DataManager.instance.GetGameItem(itemId).Add_Diamond;
 		callback(testAnswerPaid);
+		Engine.Broadcast("OnApplicationPause", false);
 	}
 
 	public void OnStatistics(string eventId, string label, int value)

@@ -163,11 +163,12 @@ public partial class UIScrollList : MonoBehaviour
 	public int Count { get { return items.Count; } }
 	public IUIListObject GetItem(int index) { return items[index]; }
 
-	// Clones the prefab under the list; its UIListItemContainer (added if the prefab has none) is the list item.
+	// Clones the prefab into the list's view; its UIListItemContainer (added if the prefab has none) is the list item.
 	public IUIListObject CreateItem(GameObject prefab)
 	{
 		GameObject go = Instantiate(prefab) as GameObject;
 		go.transform.parent = transform;
+		go.transform.localPosition = Vector3.zero;
 		go.SetActiveRecursively(gameObject.active);
 		UIListItemContainer item = go.GetComponent<UIListItemContainer>();
 		if (item == null) item = go.AddComponent<UIListItemContainer>();

@@ -304,6 +304,14 @@ public class BoostTests
 		Assert.True(Hud.DiaPackage.gameObject.active);
 		Assert.NotEqual(CarState.fever, Car.state);
 		Assert.Equal(2, Hud.bNfVal);
+		// answered unpaid: back from the payment screen the race waits in the pause popup, whose Continue runs it on
+		Game.Wait(0.5f);
+		Assert.True(Game.Tap("DiaPackageBuy18/BtnBuy"));
+		Assert.False(Hud.DiaPackage.gameObject.active);
+		Assert.True(Hud.Pause.gameObject.active);
+		Game.Wait(0.5f);
+		Game.Tap("PausePopup/BtnContinue");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	// The first boss comes at its table time with its banner; hit in the fever it gives its score and, the first time

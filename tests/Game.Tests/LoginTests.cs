@@ -121,6 +121,7 @@ public class LoginTests : IDisposable
 	{
 		string dir = Play.ToMenuPastTutorial(i => i.money = 100000);
 		Game.Tap("MissionWindow/Left/BtnReady");
+		Game.Wait(1f);
 		Game.Tap("ReadyWindow/Right/BtnNext");
 		Game.Tap("ReadyWindow/Right/BtnBuy");
 		Game.Wait(1f);

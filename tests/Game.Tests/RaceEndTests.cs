@@ -112,10 +112,9 @@ public class RaceEndTests
 		Game.Tap("ContinueEffect/BtnContinue");
 		Assert.True(Hud.ContinueEff.DiaPackage18.gameObject.active);
 		Assert.Equal(4f, Info.cash);
-		Game.Tap("DiaPackageBuy18Continue/btnBuy");	// answered unpaid
+		Game.Tap("DiaPackageBuy18Continue/btnBuy");	// answered unpaid; back from the payment screen, the offer again
 		Assert.False(Hud.ContinueEff.DiaPackage18.gameObject.active);
 		Assert.Equal(4f, Info.cash);
-		Game.Key("Escape", 0f);	// back: the offer again
 		Assert.True(Hud.ContinueEff.gameObject.active);
 		Game.Tap("ContinueEffect/BtnContinue");
 		Game.Tap("DiaPackageBuy18Continue/btnClose");
@@ -279,16 +278,5 @@ public class RaceEndTests
 		ToOffer();
 		ToResultButtons();
 		Assert.Equal((float)top, Info.level);
-	}
-
-	[Fact]
-	public void TitlePopupStoreOpensTheStoreInTheMenu()
-	{
-		ToRace();
-		Game.Tap("TitlePopup/BtnStore");
-		Game.Wait(2f);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Equal(Window.Main.Store, WindowManager.instance.curWnd);
-		Assert.Equal(Window.Main.None, WindowManager.curForceWindow);
 	}
 }

@@ -97,8 +97,9 @@ public class StoreTests
 		Assert.Equal("+7", WindowManager.instance.WndTop.textOil.Text);
 		Tap("ExchangeStore/BtnBuy");
 		Assert.True(Active("DiaPackageBuy18"));
-		Tap("DiaPackageBuy18/BtnClose");
+		Tap("DiaPackageBuy18/BtnClose");	// closing it opens the diamond tab
 
+		Tap("StoreWindow/Right/BtnTap2");
 		Info.cash = 10;
 		Info.oil = 995;
 		Tap("ExchangeStore/BtnBuy");
@@ -127,7 +128,6 @@ public class StoreTests
 		Tap("TopMenuWindow/BtnPackage");
 		Tap("PackageBuy/BtnBuy");
 		Assert.False(Active("PackageBuy"));
-		Tap("DiaPackageBuy10/BtnBuy");
 		ToMapSelect();
 		Tap("BtnMap1");
 		Tap("BtnMap2");
@@ -175,7 +175,7 @@ public class StoreTests
 		Assert.Equal(1f, Info.mapBuy);
 	}
 
-	// No caller adds the bought diamonds to cash: a paid pack only marks bBoughtDia.
+	// A paid pack's diamonds are credited by the payment wrapper; the store marks bBoughtDia, saves and shows them.
 	[Fact]
 	public void APaidAnswerGrantsWhatTheCodeGrants()
 	{
@@ -186,7 +186,8 @@ public class StoreTests
 			Tap("TopMenuWindow/Dia");
 			Tap("DiaStore/BtnBuy");
 			Assert.True(Info.bBoughtDia);
-			Assert.Equal(0f, Info.cash);
+			Assert.Equal(20f, SaveDataManager.LoadPlayerInfo().cash);
+			Assert.Equal("20", WindowManager.instance.WndTop.textDia.Text);
 			Tap("StoreWindow/Right/BtnBack");
 			Tap("TopMenuWindow/BtnPackage");
 			Tap("PackageBuy/BtnBuy");
@@ -266,9 +267,10 @@ public class StoreTests
 		Assert.Equal(7f, Info.oil);
 	}
 
-	// The race runs out its 45 s; the continue costs diamonds the player lacks, so the 18 package is offered.
+	// The race runs out its 45 s; the continue costs diamonds the player lacks, so the 18 package is offered. Back from
+	// the payment screen, the offer comes again.
 	[Fact]
-	public void TheContinueOfferAnswersUnpaidAndPauseBringsThePromptBack()
+	public void TheContinueOfferAnswersUnpaidAndTheReturnBringsThePromptBack()
 	{
 		Play.ToMenuPastTutorial();
 		ToMapSelect();
@@ -281,9 +283,7 @@ public class StoreTests
 		Assert.True(Active("DiaPackageBuy18Continue"));
 		Tap("DiaPackageBuy18Continue/btnBuy");
 		Assert.False(Active("DiaPackageBuy18Continue"));
-		Assert.False(Active("ContinueEffect"));
 		Assert.Equal(0f, Info.cash);
-		Tap("InGameUI/BtnPause");
 		Assert.True(Active("ContinueEffect"));
 	}
 }

@@ -17,8 +17,12 @@ public class TutorialTests
 	static void ToTutorialRace()
 	{
 		Play.ToMenu();
-		foreach (string b in new[] { "t_Next_btn", "BtnReady", "BtnStart", "BtnMap0" }) Assert.True(Game.Tap(b));
-		Game.Wait(3f);
+		foreach (string b in new[] { "t_Next_btn", "BtnReady", "BtnStart", "BtnMap0" })
+		{
+			Assert.True(Game.Tap(b));
+			Game.Wait(1f);
+		}
+		Game.Wait(2f);
 		Assert.Equal("InGame", Application.loadedLevelName);
 	}
 
@@ -162,7 +166,9 @@ public class TutorialTests
 		Assert.Equal(10f, Info.cash);
 		Game.Tap("PackageBuy/BtnClose");
 		Game.Tap("BtnReady");
+		Game.Wait(1f);
 		Game.Tap("BtnStart");
+		Game.Wait(1f);
 		Game.Tap("BtnMap0");
 		Assert.True(((MapSelectWindow)WindowManager.instance.GetWindow(Window.Main.MapSelect)).SimplicityStore.active);
 	}
