@@ -46,7 +46,7 @@ public static class Fill
 		{ "DailyCheck.Icon", 8 }, { "BuyCarPopup.BackgroundImages", 3 }, { "ResultWindow.text", 13 },
 		{ "InGameUI.HeartEff", 3 }, { "InGameUI.StoreItem", 5 },
 		{ "StartCountEffect.StartCount_Left", 3 }, { "StartCountEffect.StartCount_Right", 3 },
-		{ "TTRobby.caseimg", 13 }, { "TTGame.objText", 10 }, { "TTIngame.tutorialCase", 14 }, { "TTIngame.tArrow", 2 },
+		{ "TTRobby.caseimg", 13 }, { "TTGame.objText", 10 },
 		{ "MapManager.skyboxs", 3 }, { "ReadyWindow.prefabs", 2 }, { "TopMenuWindow.prefabs", 2 },
 		{ "ExchangeStore.prefabs", 2 }, { "InGameUI.prefabs", 2 }, { "BuyCarPopup.prefabs", 2 }, { "ContinueEffect.prefabs", 2 },
 	};

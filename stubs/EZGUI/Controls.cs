@@ -38,7 +38,6 @@ public partial class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 	}
 
 	public void SetInputDelegate(EZInputDelegate del) { inputDelegate = del; }
-	public void AddInputDelegate(EZInputDelegate del) { inputDelegate += del; }
 
 	public virtual void OnInput(ref POINTER_INFO ptr)
 	{
@@ -49,11 +48,10 @@ public partial class AutoSpriteControlBase : AutoSpriteBase, IUIObject
 
 public partial class UIButton : AutoSpriteControlBase
 {
-	public enum CONTROL_STATE { NORMAL, OVER, ACTIVE, DISABLED }
+	public enum CONTROL_STATE { NORMAL, ACTIVE, DISABLED }
 
 	public MonoBehaviour scriptWithMethodToInvoke;
 	public string methodToInvoke = "";
-	public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 	CONTROL_STATE m_ctrlState;
 
 	public CONTROL_STATE controlState { get { return m_ctrlState; } }
@@ -80,13 +78,13 @@ public partial class UIButton : AutoSpriteControlBase
 	{
 		if (!m_controlIsEnabled) return;
 		base.OnInput(ref ptr);
-		if (ptr.evt != whenToInvoke || scriptWithMethodToInvoke == null || string.IsNullOrEmpty(methodToInvoke)) return;
+		if (ptr.evt != POINTER_INFO.INPUT_EVENT.TAP || scriptWithMethodToInvoke == null || string.IsNullOrEmpty(methodToInvoke)) return;
 		MethodInfo m = null;
 		for (System.Type t = scriptWithMethodToInvoke.GetType(); t != null && m == null; t = t.BaseType)
 			m = t.GetMethod(methodToInvoke, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
 		if (m == null)
 		{
-			Debug.LogError("Trying to Invoke method: " + scriptWithMethodToInvoke.GetType().Name + "." + methodToInvoke + " couldn't be called.");
+			Debug.LogError("UIButton: " + scriptWithMethodToInvoke.GetType().Name + " has no method " + methodToInvoke);
 			return;
 		}
 		scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
@@ -161,7 +159,6 @@ public partial class UIScrollList : MonoBehaviour
 
 	public float ScrollPosition { get; set; }
 	public int Count { get { return items.Count; } }
-	public IUIListObject GetItem(int index) { return items[index]; }
 
 	// Clones the prefab under the list; its UIListItemContainer (added if the prefab has none) is the list item.
 	public IUIListObject CreateItem(GameObject prefab)

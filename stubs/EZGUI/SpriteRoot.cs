@@ -212,26 +212,22 @@ public partial class SimpleSprite : SpriteRoot
 {
 }
 
-// Animation state: which animation (index, or name for PlayAnim(string)), which frame, playing or paused.
-// No frame counts are known, so a playing animation stays on its frame until SetCurFrame/SetFrame.
+// Animation state: which animation (index, or name for PlayAnim(string)) and which frame. No frame counts are known, so
+// an animation stays on its frame until SetCurFrame/SetFrame; pausing and the frame rate change nothing here.
 public partial class AutoSpriteBase : SpriteRoot
 {
 	int curAnimIndex = -1;
 	string curAnimName;
 	int curFrame;
-	bool playing;
-	float framerate;
 
 	public string CurrentAnim { get { return curAnimName != null ? curAnimName : curAnimIndex.ToString(System.Globalization.CultureInfo.InvariantCulture); } }
 	public int CurrentFrame { get { return curFrame; } }
-	public bool IsAnimating() { return playing; }
 
 	public void PlayAnim(int index)
 	{
 		curAnimIndex = index;
 		curAnimName = null;
 		curFrame = 0;
-		playing = true;
 	}
 
 	public void PlayAnim(string name)
@@ -239,10 +235,9 @@ public partial class AutoSpriteBase : SpriteRoot
 		curAnimIndex = -1;
 		curAnimName = name;
 		curFrame = 0;
-		playing = true;
 	}
 
-	public void PauseAnim() { playing = false; }
+	public void PauseAnim() { }
 	public void SetCurFrame(int index) { curFrame = index; }
 
 	public void SetFrame(int anim, int frame)
@@ -250,10 +245,9 @@ public partial class AutoSpriteBase : SpriteRoot
 		curAnimIndex = anim;
 		curAnimName = null;
 		curFrame = frame;
-		playing = false;
 	}
 
-	public void SetFramerate(float fps) { framerate = fps; }
+	public void SetFramerate(float fps) { }
 }
 
 public partial class PackedSprite : AutoSpriteBase

@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's legacy Animation, AnimationState and AnimationClip (Unity 3 API). State only, no pose is
-// changed: a played clip counts as playing for its length in scaled time (Time.time); Loop/PingPong/ClampForever clips
-// play until stopped. Play/CrossFade stop the other clips (one layer) and do not rewind a clip that is still playing.
+// changed: a played clip counts as playing for its length in scaled time (Time.time). Play/CrossFade stop the other
+// clips (one layer) and do not rewind a clip that is still playing.
 using System;
 using System.Collections.Generic;
 
@@ -17,29 +17,21 @@ namespace UnityEngine
 	{
 		public string name;
 		public AnimationClip clip;
-		public WrapMode wrapMode;
 		[NonSerialized] public bool enabled;
 		[NonSerialized] internal float startTime;
 
 		public float length { get { return clip.length; } }
 		public float time { get { return enabled ? Time.time - startTime : 0f; } }
 
-		internal bool PlayingIn(Animation a)
-		{
-			WrapMode m = wrapMode != WrapMode.Default ? wrapMode : a.wrapMode;
-			return enabled && (m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever || time < length);
-		}
+		internal bool Playing() { return enabled && time < length; }
 	}
 
 	public partial class Animation : Behaviour
 	{
 		public AnimationClip clip;
 		public bool playAutomatically = true;
-		public WrapMode wrapMode;
 		public AnimationCullingType cullingType;
 		List<AnimationState> states = new List<AnimationState>();
-
-		public AnimationState this[string name] { get { return State(name); } }
 
 		AnimationState State(string name)
 		{
@@ -52,7 +44,7 @@ namespace UnityEngine
 		AnimationState Add(AnimationClip c, string name)
 		{
 			states.RemoveAll(s => s.name == name);
-			AnimationState st = new AnimationState { name = name, clip = c, wrapMode = c.wrapMode };
+			AnimationState st = new AnimationState { name = name, clip = c };
 			states.Add(st);
 			return st;
 		}
@@ -67,29 +59,28 @@ namespace UnityEngine
 			AnimationState st = State(animation);
 			if (st == null)
 			{
-				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+				Debug.LogWarning("Animation: no clip named " + animation);
 				return false;
 			}
 			foreach (AnimationState s in states)
 				if (s != st) s.enabled = false;
-			if (!st.PlayingIn(this)) { st.enabled = true; st.startTime = Time.time; }
+			if (!st.Playing()) { st.enabled = true; st.startTime = Time.time; }
 			return true;
 		}
 
 		public void CrossFade(string animation) { Play(animation); }
 		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
-		public void Stop() { foreach (AnimationState s in states) s.enabled = false; }
 		public void Stop(string name) { AnimationState s = State(name); if (s != null) s.enabled = false; }
 
-		public bool IsPlaying(string name) { AnimationState s = State(name); return s != null && s.PlayingIn(this); }
+		public bool IsPlaying(string name) { AnimationState s = State(name); return s != null && s.Playing(); }
 
 		public bool isPlaying
 		{
 			get
 			{
 				foreach (AnimationState s in states)
-					if (s.PlayingIn(this)) return true;
+					if (s.Playing()) return true;
 				return false;
 			}
 		}

@@ -4,12 +4,5 @@ using System;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public partial class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public partial class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public partial class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public partial class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public partial class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

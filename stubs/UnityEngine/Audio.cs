@@ -33,12 +33,9 @@ namespace UnityEngine
 		}
 
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
 	}
 
 	public partial class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
-		public static bool pause;
 	}
 }

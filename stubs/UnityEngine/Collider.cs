@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's Collider, BoxCollider and SphereCollider (Unity 3 API): shapes only, seen by the plain
+// Stand-in for UnityEngine's Collider and BoxCollider (Unity 3 API): shapes only, seen by the plain
 // physics in Physics.cs as boxes along the world axes (centre = TransformPoint(center), size x lossyScale, rotation ignored).
 using System;
 
@@ -37,21 +37,6 @@ namespace UnityEngine
 		{
 			Vector3 c = transform.TransformPoint(center), s = transform.lossyScale;
 			Vector3 h = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
-			min = c - h;
-			max = c + h;
-		}
-	}
-
-	public partial class SphereCollider : Collider
-	{
-		public Vector3 center = new Vector3(0, 0, 0);
-		public float radius = 0.5f;
-
-		internal override void GetBox(out Vector3 min, out Vector3 max)
-		{
-			Vector3 c = transform.TransformPoint(center), s = transform.lossyScale;
-			float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-			Vector3 h = new Vector3(r, r, r);
 			min = c - h;
 			max = c + h;
 		}

@@ -9,7 +9,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
+		public string tag { get { return m_gameObject.tag; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
@@ -17,16 +17,10 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public bool CompareTag(string tag) { return m_gameObject.tag == tag; }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
 
 		public Renderer renderer { get { return m_gameObject.renderer; } }
 		public Collider collider { get { return m_gameObject.collider; } }
 		public Rigidbody rigidbody { get { return m_gameObject.rigidbody; } }
 		public Camera camera { get { return m_gameObject.camera; } }
-		public Animation animation { get { return m_gameObject.animation; } }
-		public ParticleEmitter particleEmitter { get { return m_gameObject.particleEmitter; } }
 	}
 }

@@ -1,24 +1,20 @@
-// Stand-in for UnityEngine's coroutine types (Unity 3 API): YieldInstruction, WaitForSeconds (scaled time),
-// WaitForEndOfFrame, WaitForFixedUpdate and Coroutine (a running routine, owned by the script it was m_started on, that
-// another coroutine can wait on). Engine.Step resumes them at their points of the frame.
+// Stand-in for UnityEngine's coroutine types (Unity 3 API): WaitForSeconds (scaled time), WaitForEndOfFrame and
+// Coroutine (a running routine, owned by the script it was started on, that another coroutine can wait on).
+// Engine.Step resumes them at their points of the frame.
 using System;
 using System.Collections;
 
 namespace UnityEngine
 {
-	public partial class YieldInstruction { }
-
-	public partial class WaitForSeconds : YieldInstruction
+	public partial class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public partial class WaitForEndOfFrame : YieldInstruction { }
+	public partial class WaitForEndOfFrame { }
 
-	public partial class WaitForFixedUpdate : YieldInstruction { }
-
-	public partial class Coroutine : YieldInstruction
+	public partial class Coroutine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
@@ -33,7 +29,7 @@ namespace UnityEngine
 		{
 			if (!owner.gameObject.m_active)
 			{
-				Console.WriteLine("Coroutine couldn't be m_started because the game object '" + owner.name + "' is inactive!");
+				Console.WriteLine("StartCoroutine: '" + owner.name + "' is inactive, the coroutine does not run");
 				return null;
 			}
 			Coroutine c = new Coroutine { owner = owner, routine = routine, method = method };
@@ -84,11 +80,11 @@ namespace UnityEngine
 
 		bool Ready()
 		{
-			if (wait is WaitForEndOfFrame || wait is WaitForFixedUpdate || wait is Coroutine || frame >= Time.frameCount) return false;
+			if (wait is WaitForEndOfFrame || wait is Coroutine || frame >= Time.frameCount) return false;
 			return !(wait is WaitForSeconds) || Time.now + 1e-5 >= until;
 		}
 
-		// phase 0: after Update (null, WaitForSeconds, anything else), 1: end of frame, 2: after a fixed step.
+		// phase 0: after Update (null, WaitForSeconds, anything else), 1: end of frame.
 		internal static void Run(int phase)
 		{
 			int n = Engine.coroutines.Count;
@@ -96,7 +92,7 @@ namespace UnityEngine
 			{
 				Coroutine c = Engine.coroutines[i];
 				if (c.done) continue;
-				if (phase == 0 ? c.Ready() : phase == 1 ? c.wait is WaitForEndOfFrame : c.wait is WaitForFixedUpdate) c.Resume();
+				if (phase == 0 ? c.Ready() : c.wait is WaitForEndOfFrame) c.Resume();
 			}
 		}
 	}

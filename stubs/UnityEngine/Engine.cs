@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public static Action<string> SceneBuilder;
 		public static Func<string, Object> PrefabProvider;
-		public static Action BeforeUpdate;
 		public static bool QuitRequested;
 
 		internal static List<GameObject> objects = new List<GameObject>();
@@ -130,11 +129,9 @@ namespace UnityEngine
 				{
 					CallAll("FixedUpdate");
 					Physics.Simulate(fdt);
-					Coroutine.Run(2);
 				}
 				finally { inFixed = false; }
 			}
-			if (BeforeUpdate != null) BeforeUpdate();
 			RunStarts();
 			CallAll("Update");
 			RunInvokes();
@@ -186,8 +183,7 @@ namespace UnityEngine
 			{
 				MonoBehaviour.Invocation v = invokes[i];
 				if (v.cancelled || v.owner.m_destroyed || Time.now + 1e-5 < v.due) continue;
-				if (v.repeat > 0f) v.due += v.repeat;
-				else v.cancelled = true;
+				v.cancelled = true;
 				Call(v.owner, Message(v.owner.GetType(), v.method), null);
 			}
 		}

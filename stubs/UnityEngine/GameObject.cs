@@ -14,8 +14,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -26,8 +24,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
-
-		public bool activeSelf { get { return m_active; } }
 
 		public bool active
 		{
@@ -96,8 +92,6 @@ namespace UnityEngine
 			return (T)(object)c;
 		}
 
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -113,22 +107,12 @@ namespace UnityEngine
 			foreach (Transform t in m_transform.children) t.gameObject.Collect(type, includeInactive, list);
 		}
 
-		public bool CompareTag(string tag) { return this.tag == tag; }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		// For Physics: the message to each script of this object, if the object is active.
+		internal void SendMessage(string methodName, object value)
 		{
-			bool received = false;
-			if (m_active && !m_destroyed)
-			{
-				foreach (Component c in components.ToArray())
-					if (c is MonoBehaviour s && !s.m_destroyed) received |= Engine.Send(s, methodName, value);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Console.WriteLine("SendMessage " + methodName + " has no receiver!");
+			if (!m_active || m_destroyed) return;
+			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour s && !s.m_destroyed) Engine.Send(s, methodName, value);
 		}
 
 		public void SampleAnimation(AnimationClip animation, float time) { }
@@ -150,8 +134,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 
 		public static GameObject FindGameObjectWithTag(string tag)
 		{

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Behaviour and MonoBehaviour (Unity 3 API): `enabled` with OnEnable/OnDisable, coroutines
-// owned by the script they are m_started on, and Invoke timers by method name (private methods too) in scaled time.
+// owned by the script they are started on, and Invoke timers by method name (private methods too) in scaled time.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -33,19 +33,14 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string method;
 			public double due;
-			public float repeat;
 			public bool cancelled;
 		}
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }
 
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			IEnumerator routine = (IEnumerator)Engine.Call(this, Engine.Message(GetType(), methodName), value);
+			IEnumerator routine = (IEnumerator)Engine.Call(this, Engine.Message(GetType(), methodName), null);
 			return routine == null ? null : Coroutine.Start(this, routine, methodName);
 		}
 
@@ -60,11 +55,9 @@ namespace UnityEngine
 			foreach (Coroutine c in m_coroutines.ToArray()) c.Stop();
 		}
 
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.now + time, repeat = repeatRate });
+			Engine.invokes.Add(new Invocation { owner = this, method = methodName, due = Time.now + time });
 		}
 
 		public void CancelInvoke()

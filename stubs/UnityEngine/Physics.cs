@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Physics, Ray and RaycastHit (Unity 3 API): plain physics over the colliders' axis-aligned
 // world boxes (Collider.GetBox). Simulate (run by the engine each fixed step after FixedUpdate) moves rigidbodies by
-// their velocity and sends OnTriggerEnter/OnTriggerExit; Raycast/SphereCast/OverlapSphere hit triggers too (Unity 3).
+// their velocity and sends OnTriggerEnter; Raycast/SphereCast/OverlapSphere hit triggers too (Unity 3).
 using System;
 using System.Collections.Generic;
 
@@ -21,8 +21,6 @@ namespace UnityEngine
 	public partial struct RaycastHit
 	{
 		public Collider collider;
-		public Vector3 point;
-		public Vector3 normal;
 		public float distance;
 
 		public Transform transform { get { return rigidbody != null ? rigidbody.transform : collider != null ? collider.transform : null; } }	// the body hit, as Unity gives it
@@ -39,7 +37,7 @@ namespace UnityEngine
 			foreach (Object o in Object.FindObjectsOfType(typeof(Rigidbody)))
 			{
 				Rigidbody r = (Rigidbody)o;
-				if (!r.isKinematic && r.gameObject.active) r.transform.position += r.velocity * dt;
+				if (r.gameObject.active) r.transform.position += r.velocity * dt;
 			}
 
 			List<Collider> cols = Live();
@@ -52,7 +50,7 @@ namespace UnityEngine
 				rb[i] = cols[i].attachedRigidbody;
 			}
 			Dictionary<long, Collider[]> now = new Dictionary<long, Collider[]>();
-			List<Collider[]> enter = new List<Collider[]>(), exit = new List<Collider[]>();
+			List<Collider[]> enter = new List<Collider[]>();
 			for (int i = 0; i < n; i++)
 			{
 				if (rb[i] == null) continue;
@@ -69,22 +67,16 @@ namespace UnityEngine
 					if (!overlaps.TryGetValue(key, out old) || !ReferenceEquals(old[0], a) || !ReferenceEquals(old[1], b)) enter.Add(pair);
 				}
 			}
-			HashSet<Collider> live = new HashSet<Collider>(cols, ReferenceEqualityComparer.Instance);
-			foreach (KeyValuePair<long, Collider[]> kv in overlaps)
-			{
-				if (!now.ContainsKey(kv.Key) && live.Contains(kv.Value[0]) && live.Contains(kv.Value[1])) exit.Add(kv.Value);
-			}
 			overlaps = now;
 			foreach (Collider[] p in enter) { Send(p[0], p[1], "OnTriggerEnter"); Send(p[1], p[0], "OnTriggerEnter"); }
-			foreach (Collider[] p in exit) { Send(p[0], p[1], "OnTriggerExit"); Send(p[1], p[0], "OnTriggerExit"); }
 		}
 
 		static void Send(Collider self, Collider other, string message)
 		{
 			GameObject g = self.gameObject;
-			g.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			g.SendMessage(message, other);
 			Rigidbody r = self.attachedRigidbody;
-			if (r != null && r.gameObject != g) r.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+			if (r != null && r.gameObject != g) r.gameObject.SendMessage(message, other);
 		}
 
 		// The colliders of the scene, gathered again when a frame or fixed step begins or an object is made.
@@ -154,7 +146,6 @@ namespace UnityEngine
 				float[] lo = { min.x - radius, min.y - radius, min.z - radius }, hi = { max.x + radius, max.y + radius, max.z + radius };
 				float[] po = { o.x, o.y, o.z }, pd = { d.x, d.y, d.z };
 				float enter = float.NegativeInfinity, leave = float.PositiveInfinity;
-				int axis = -1;
 				for (int i = 0; i < 3 && enter <= leave; i++)
 				{
 					if (pd[i] == 0f)
@@ -164,16 +155,12 @@ namespace UnityEngine
 					}
 					float t1 = (lo[i] - po[i]) / pd[i], t2 = (hi[i] - po[i]) / pd[i];
 					if (t1 > t2) { float s = t1; t1 = t2; t2 = s; }
-					if (t1 > enter) { enter = t1; axis = i; }
+					if (t1 > enter) enter = t1;
 					leave = Math.Min(leave, t2);
 				}
 				if (enter > leave || enter < 0f || enter > distance || hit.collider != null && enter >= hit.distance) continue;
-				float[] nv = new float[3];
-				nv[axis] = -Math.Sign(pd[axis]);
 				hit.collider = c;
 				hit.distance = enter;
-				hit.normal = new Vector3(nv[0], nv[1], nv[2]);
-				hit.point = o + d * enter - hit.normal * radius;
 			}
 			return hit.collider != null;
 		}

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine's rendering parts (Unity 3 API): Renderer, MeshRenderer, MeshFilter, Material, Shader, Texture,
-// Texture2D, Mesh, Light, RenderSettings, Screen. State only: colours, offsets, arrays and flags are kept, nothing drawn.
+// Stand-in for UnityEngine's rendering parts (Unity 3 API): Renderer, MeshRenderer, Material, Texture, Mesh,
+// RenderSettings, Screen. State only: colours, offsets, arrays and flags are kept, nothing drawn.
 using System;
 using System.Collections.Generic;
 
@@ -23,7 +23,6 @@ namespace UnityEngine
 				}
 				return sharedMaterial;
 			}
-			set { sharedMaterial = value; instanced = true; }
 		}
 	}
 
@@ -31,54 +30,28 @@ namespace UnityEngine
 	{
 	}
 
-	public partial class MeshFilter : Component
-	{
-		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh ?? (sharedMesh = new Mesh()); } set { sharedMesh = value; } }
-	}
-
-	public partial class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public partial class Material : Object
 	{
-		public Shader shader;
 		public Color color = Color.white;
-		public Texture mainTexture;
 		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;
-			shader = source.shader;
 			color = source.color;
-			mainTexture = source.mainTexture;
 			offsets = new Dictionary<string, Vector2>(source.offsets);
-			scales = new Dictionary<string, Vector2>(source.scales);
 		}
 
 		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureScale(string propertyName) { Vector2 v; return scales.TryGetValue(propertyName, out v) ? v : Vector2.one; }
-		public void SetTextureScale(string propertyName, Vector2 scale) { scales[propertyName] = scale; }
 	}
 
 	public partial class Texture : Object
 	{
 		public int width, height;
-	}
-
-	public partial class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
 	// Unity hands out copies of the mesh arrays; so does this.
@@ -93,24 +66,6 @@ namespace UnityEngine
 		public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
 		public Color[] colors { get { return (Color[])cols.Clone(); } set { cols = (Color[])value.Clone(); } }
 		public int[] triangles { get { return (int[])tris.Clone(); } set { tris = (int[])value.Clone(); } }
-		public int vertexCount { get { return verts.Length; } }
-		public Bounds bounds;
-
-		public void Clear() { verts = new Vector3[0]; uvs = new Vector2[0]; cols = new Color[0]; tris = new int[0]; }
-
-		public void RecalculateBounds()
-		{
-			if (verts.Length == 0) { bounds = new Bounds(); return; }
-			bounds = new Bounds(verts[0], Vector3.zero);
-			foreach (Vector3 v in verts) bounds.Encapsulate(v);
-		}
-	}
-
-	public partial class Light : Behaviour
-	{
-		public Color color = Color.white;
-		public float intensity = 1f;
-		public float range = 10f;
 	}
 
 	public static partial class RenderSettings

@@ -6,16 +6,12 @@ namespace UnityEngine
 	public partial class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public float mass = 1f;
-		public bool isKinematic;
 
 		public void AddForce(Vector3 force, ForceMode mode)
 		{
 			switch (mode)
 			{
-			case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
 			case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-			case ForceMode.Impulse: velocity += force * (1f / mass); break;
 			default: velocity += force; break;
 			}
 		}

@@ -33,13 +33,9 @@ namespace UnityEngine
 			set { localRotation = m_parent != null ? Inverse(m_parent.rotation) * value : value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return m_parent != null ? Mul(m_parent.lossyScale, localScale) : localScale; } }
 
 		public Vector3 forward { get { return rotation * new Vector3(0f, 0f, 1f); } }
-		public Vector3 right { get { return rotation * new Vector3(1f, 0f, 0f); } }
-		public Vector3 up { get { return rotation * new Vector3(0f, 1f, 0f); } }
 
 		public Transform parent
 		{
@@ -69,7 +65,7 @@ namespace UnityEngine
 		public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
 
-		public Transform Find(string name)
+		public Transform FindChild(string name)
 		{
 			Transform t = this;
 			foreach (string part in name.Split('/'))
@@ -82,11 +78,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		public Transform FindChild(string name) { return Find(name); }
-
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
-
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
 
 		public bool IsChildOf(Transform parent)
 		{
@@ -106,26 +98,17 @@ namespace UnityEngine
 			return Div(Inverse(localRotation) * (p - localPosition), localScale);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 		public Vector3 InverseTransformDirection(Vector3 d) { return Inverse(rotation) * d; }
 
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-
-		public void Translate(Vector3 translation, Space relativeTo)
+		public void Translate(float x, float y, float z, Space relativeTo)
 		{
-			position += relativeTo == Space.World ? translation : TransformDirection(translation);
+			Vector3 translation = new Vector3(x, y, z);
+			position += relativeTo == Space.World ? translation : rotation * translation;
 		}
 
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-
-		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
+		public void Rotate(Vector3 eulerAngles)
 		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) localRotation = localRotation * q;
-			else rotation = q * rotation;
+			localRotation = localRotation * Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
 		}
 
 		// Unity 3: the angle is in radians.
@@ -133,8 +116,6 @@ namespace UnityEngine
 		{
 			localRotation = localRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
 		}
-
-		public void LookAt(Transform target) { LookAt(target.position); }
 
 		public void LookAt(Vector3 worldPosition)
 		{
