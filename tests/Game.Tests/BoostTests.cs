@@ -361,7 +361,7 @@ public class BoostTests
 		float kills = Kills();
 		for (int i = 0; i < 5; i++)
 		{
-			npc.currentLine = Array.IndexOf(npc.lineOffsets, Mathf.Round(Boss.instance.transform.position.x));	// in the boss's lane
+			npc.currentLine = Array.IndexOf(npc.lineOffsets, (float)Math.Round(Boss.instance.transform.position.x));	// in the boss's lane
 			npc.transform.position = Boss.instance.transform.position;
 			Game.Frames(1);
 			npc.transform.position = Boss.instance.transform.position + new Vector3(0f, 0f, 50f);

@@ -239,7 +239,7 @@ public class RaceEndTests
 		{
 			float combo = SM.comboScore;
 			Game.Frames(1);
-			if (SM.comboScore > combo) step = Mathf.Min(step, SM.comboScore - combo);
+			if (SM.comboScore > combo) step = Math.Min(step, SM.comboScore - combo);
 		}
 		return step;
 	}
