@@ -60,15 +60,10 @@ public static class Game
 		Vector3 at = new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
 		if (name != null)
 		{
-			GameObject go = Find(name);
+			GameObject go = Find(name, true);
 			if (go == null)
 			{
-				Console.WriteLine("tap: no active object '" + name + "'");
-				return false;
-			}
-			if (!View.OnScreen(go))
-			{
-				Console.WriteLine("tap: '" + name + "' is off screen");
+				Console.WriteLine(Find(name, false) == null ? "tap: no active object '" + name + "'" : "tap: '" + name + "' is off screen");
 				return false;
 			}
 			at = ScreenPoint(go);
@@ -81,13 +76,14 @@ public static class Game
 		return true;
 	}
 
-	static GameObject Find(string name)
+	// The first (NAME#N: the N-th) active object whose path ends with NAME; with onScreen, only those `show` shows on screen.
+	static GameObject Find(string name, bool onScreen)
 	{
 		int k = name.LastIndexOf('#'), n;
-		if (k < 0 || !int.TryParse(name.Substring(k + 1), out n)) return GameObject.Find(name);
+		if (k < 0 || !int.TryParse(name.Substring(k + 1), out n)) { k = name.Length; n = 1; }
 		string path = "/" + name.Substring(0, k);
 		foreach (GameObject g in Engine.AllObjects)
-			if (g.active && PathOf(g).EndsWith(path) && --n == 0) return g;
+			if (g.active && PathOf(g).EndsWith(path) && (!onScreen || View.OnScreen(g)) && --n == 0) return g;
 		return null;
 	}
 
