@@ -128,13 +128,13 @@ public class Npc : Car
 					{
 						tailLights[0] = child.gameObject;
 						// tail light blink효과
-						iTween.FadeTo(tailLights[0], iTween.Hash("alpha", 0, "time", 0.3, "dalay", 0.3, "looptype", iTween.LoopType.pingPong));
+						iTween.FadeTo(tailLights[0], iTween.Hash("alpha", 0, "time", 0.3, "delay", 0.3, "looptype", iTween.LoopType.pingPong));
 					}
 					else if (child.name == "TailLamp_R")
 					{
 						tailLights[1] = child.gameObject;
 						// tail light blink효과
-						iTween.FadeTo(tailLights[1],iTween.Hash("alpha", 0, "time", 0.3, "dalay", 0.3, "looptype", iTween.LoopType.pingPong));
+						iTween.FadeTo(tailLights[1],iTween.Hash("alpha", 0, "time", 0.3, "delay", 0.3, "looptype", iTween.LoopType.pingPong));
 					}
                     else if (child.name == "Back")
                     {
@@ -486,7 +486,7 @@ public class Npc : Car
 				RaycastHit rayhit;
 				if (SceneManager.instance.playerC.carPos.z <= carPos.z + 3f)
 				{
-					if (Physics.SphereCast(carPos, backRayDistance, Vector3.back, out rayhit))
+					if (Physics.SphereCast(carPos, 5f, Vector3.back, out rayhit, backRayDistance))
 					{
 						if (rayhit.transform.root != null)
 						{
@@ -787,7 +787,7 @@ public class Npc : Car
 	public void PuddleSystem()
 	{
 		StopCoroutine("_PuddleSystem");
-		StartCoroutine(_PuddleSystem());
+		StartCoroutine("_PuddleSystem");
 	}
 	
 	IEnumerator _PuddleSystem()
@@ -857,10 +857,11 @@ public class Npc : Car
 	public void ClashProcessing(int direction, int speed, float disparity, float velocity)
 	{
 		StopCoroutine("MoveSteer");
-		StopCoroutine("ClashObject");
+		if (clashRoutine != null) StopCoroutine(clashRoutine);
 		if (gameObject.active)
 		{
-			StartCoroutine(ClashObject(direction, speed, disparity, velocity));
+			clashRoutine = ClashObject(direction, speed, disparity, velocity);
+			StartCoroutine(clashRoutine);
 		}
 	}
 	

@@ -53,8 +53,8 @@ public class StartCountEffect : MonoBehaviour {
 		case State.End:
 			StartCount_Left[nCurNumber].transform.localPosition = Vector3.Lerp(StartCount_Left[nCurNumber].transform.localPosition, new Vector3(-100, 0, 0), (fTime-0.8f)/0.2f);
 			StartCount_Right[nCurNumber].transform.localPosition = Vector3.Lerp(StartCount_Right[nCurNumber].transform.localPosition, new Vector3(100, 0, 0), (fTime-0.8f)/0.2f);
-			StartCount_Left[nCurNumber].Color = new Color(1, 1, 1, 1-((fTime-0.7f)/0.2f));
-			StartCount_Right[nCurNumber].Color = new Color(1, 1, 1, 1-((fTime-0.7f)/0.2f));
+			StartCount_Left[nCurNumber].Color = new Color(1, 1, 1, 1-((fTime-0.8f)/0.2f));
+			StartCount_Right[nCurNumber].Color = new Color(1, 1, 1, 1-((fTime-0.8f)/0.2f));
 			if(fTime > 1f)
 			{
 				StartCount_Left[nCurNumber].transform.localPosition = new Vector3(-100, 0, 0);

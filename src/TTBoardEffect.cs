@@ -34,7 +34,7 @@ public class TTBoardEffect : MonoBehaviour {
 		{
 		case State.Start:
 			transform.localPosition = Vector3.Lerp(transform.localPosition, ResLocalPos, Time.deltaTime*5);
-			if(transform.localPosition.x - ResLocalPos.x > 0.1f)
+			if(ResLocalPos.x - transform.localPosition.x < 0.1f)
 			{
 				transform.localPosition = ResLocalPos;
 				state = State.None;
@@ -42,7 +42,7 @@ public class TTBoardEffect : MonoBehaviour {
 			break;
 		case State.End:
 			transform.localPosition = Vector3.Lerp(transform.localPosition, InitLocalPos, Time.deltaTime*5);
-			if(InitLocalPos.x - transform.localPosition.x > 0.1f)
+			if(transform.localPosition.x - InitLocalPos.x < 0.1f)
 			{
 				state = State.None;
 			}

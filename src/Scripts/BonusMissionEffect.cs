@@ -20,7 +20,7 @@ public class BonusMissionEffect : MonoBehaviour {
         switch (state) {
             case State.Start:
                 transform.localPosition = Vector3.Lerp(transform.localPosition, ResLocalPos, Time.deltaTime * 10f);
-                if (transform.localPosition.y - ResLocalPos.y < .1f) {
+                if (ResLocalPos.y - transform.localPosition.y < .1f) {
                     transform.localPosition = ResLocalPos;
                     state = State.Wait;
                 }
@@ -29,7 +29,7 @@ public class BonusMissionEffect : MonoBehaviour {
                 fWaitTime += Time.deltaTime; if (fWaitTime > 1) { state = State.End; } break;
             case State.End:
                 transform.localPosition = Vector3.Lerp(transform.localPosition, InitLocalPos, Time.deltaTime * 10f);
-                if (InitLocalPos.y - transform.localPosition.y < .1f) {
+                if (transform.localPosition.y - InitLocalPos.y < .1f) {
                     transform.localPosition = InitLocalPos;
                     state = State.None;
                     fWaitTime = 0;

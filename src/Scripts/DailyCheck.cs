@@ -1,5 +1,6 @@
 using UnityEngine;
 using System; 
+using System.Globalization;
 
 public class DailyCheck : MonoBehaviour {
 
@@ -19,7 +20,7 @@ public class DailyCheck : MonoBehaviour {
 
         today = DateTime.Today;
         beforeDay = PlayerData.instance.myInfo.beforeDay;
-        bDay = DateTime.Parse(beforeDay);
+        bDay = DateTime.Parse(beforeDay, CultureInfo.InvariantCulture);
         subtraction = today - bDay;
         cAttend = PlayerData.instance.myInfo.cAttend;
         if(PlayerData.instance.myInfo.dailyCheck[0] || subtraction.Days == 0 || !PlayerData.instance.myInfo.tt_InGame[0]) {
@@ -127,7 +128,7 @@ public class DailyCheck : MonoBehaviour {
                 }
                 break;
         }
-        PlayerData.instance.myInfo.beforeDay = DateTime.Today.ToString(type); // 날짜 저장
+        PlayerData.instance.myInfo.beforeDay = DateTime.Today.ToString(type, CultureInfo.InvariantCulture); // 날짜 저장
         SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
         transform.localPosition = new Vector3(1000, 0, 310);
     }

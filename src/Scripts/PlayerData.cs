@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class MyCar 
 {
@@ -219,7 +220,7 @@ public class PlayerData :　MonoBehaviour
 			return;
 
 		DateTime curTime = DateTime.Now;
-		DateTime aimTime = DateTime.Parse(myInfo.oilTime);
+		DateTime aimTime = DateTime.Parse(myInfo.oilTime, CultureInfo.InvariantCulture);
 		DateTime aimTime_1 = aimTime.AddMinutes(Mathf.Floor(7.0f));
 		
 		TimeSpan ts = aimTime_1 - curTime;
@@ -238,19 +239,19 @@ public class PlayerData :　MonoBehaviour
 						myInfo.oil += 1.0f;
 				}
 				
-				myInfo.oilTime = aimTime.AddMinutes(Mathf.Floor(7.0f) * rechargeGageCount).ToString("MM/dd/yyyy HH:mm:ss");
+				myInfo.oilTime = aimTime.AddMinutes(Mathf.Floor(7.0f) * rechargeGageCount).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 			else if(diff > 1.0f)
 			{
 				DateTime cal1 = DateTime.Now;
 				cal1 = cal1.AddSeconds(ts.TotalSeconds);
 				myInfo.oil += 1.0f;
-				myInfo.oilTime = cal1.ToString("MM/dd/yyyy HH:mm:ss");
+				myInfo.oilTime = cal1.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 			else
 			{
 				myInfo.oil += 1.0f;
-				myInfo.oilTime = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+				myInfo.oilTime = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 			
 			if(myInfo.oil > myInfo.MAX_CHARGE_OIL)
@@ -272,7 +273,7 @@ public class PlayerData :　MonoBehaviour
 		}
 		else if(ts.TotalMinutes >= Mathf.Floor(7.0f))
 		{
-			myInfo.oilTime = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+			myInfo.oilTime = DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 			remainRechargeTime = string.Empty;
 		}
 		else

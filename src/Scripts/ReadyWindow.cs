@@ -178,7 +178,7 @@ public class ReadyWindow : Window
 			
 		case State.Act_Close:
 			fActTime += Time.deltaTime * 5f;
-			Left.transform.localPosition = Vector3.Lerp(new Vector3(-600, 6, 0), new Vector3(-313, 6, 0), 1 - fActTime * fActTime);
+			Left.transform.localPosition = Vector3.Lerp(new Vector3(-600, 6, 0), new Vector3(-207, 6, 0), 1 - fActTime * fActTime);
 			Bottom.transform.localPosition = Vector3.Lerp(new Vector3(0, -300, 0), new Vector3(0, -201, 0), 1 - fActTime * fActTime);
 
 			if(fActTime > 1)

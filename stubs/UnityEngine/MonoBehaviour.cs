@@ -50,6 +50,12 @@ namespace UnityEngine
 				if (c.method == methodName) c.Stop();
 		}
 
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine c in m_coroutines.ToArray())
+				if (c.routine == routine) c.Stop();
+		}
+
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in m_coroutines.ToArray()) c.Stop();

@@ -113,9 +113,9 @@ namespace UnityEngine
 			return Cast(ray.origin, ray.direction, 0f, distance, layerMask, out hitInfo);
 		}
 
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo)
+		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance)
 		{
-			return Cast(origin, direction.normalized, radius, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
+			return Cast(origin, direction.normalized, radius, distance, DefaultRaycastLayers, out hitInfo);
 		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius)

@@ -60,7 +60,7 @@ public class FeverBackground : MonoBehaviour
 				if(moveing)
 				{
 					moveing = false;
-					StartCoroutine(FeverLastEffect());
+					StartCoroutine("FeverLastEffect");
 				}
 			}
 				

@@ -216,7 +216,7 @@ public class Login : MonoBehaviour
                     logo_white.gameObject.SetActiveRecursively(false);
                 }
 
-                if (bigThunder.Color.a != 0)
+                if (bigThunder.Color.a < 0)
                 {
                     bigThunder.Color = new Color(1, 1, 1, 0);
                 }

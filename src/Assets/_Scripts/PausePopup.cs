@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class PausePopup : MonoBehaviour {
 
@@ -62,9 +63,9 @@ public class PausePopup : MonoBehaviour {
 		// 팝업을 닫으며 같은 스테이지로 재시작
 		if (PlayerData.instance.myInfo.oil == PlayerData.instance.myInfo.MAX_CHARGE_OIL) {
 			if (PlayerData.instance.myInfo.oilTime == null || PlayerData.instance.myInfo.oilTime == string.Empty) {
-				PlayerData.instance.myInfo.oilTime = DateTime.Now.AddMinutes (7).ToString ("MM/dd/yyyy HH:mm:ss"); // 연료 완충시 디폴트 회복 시간 +7분
+				PlayerData.instance.myInfo.oilTime = DateTime.Now.AddMinutes (7).ToString ("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture); // 연료 완충시 디폴트 회복 시간 +7분
 			} else {
-				PlayerData.instance.myInfo.oilTime = DateTime.Now.ToString ("MM/dd/yyyy HH:mm:ss");
+				PlayerData.instance.myInfo.oilTime = DateTime.Now.ToString ("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 			}
 		}
 		PlayerData.instance.myInfo.oil -= 1;

@@ -12,7 +12,7 @@ public class TTAni : MonoBehaviour {
 	void Update () {
         if (gameObject.transform.localPosition.x > -20)
         {
-            gameObject.transform.localPosition -= new Vector3(aniTime, aniTime, 0);
+            gameObject.transform.localPosition -= new Vector3(aniTime, aniTime, 0) * Time.deltaTime * 45f;	// aniTime a frame at the game's 45 fps
         }
         else
             gameObject.transform.localPosition = new Vector3(0,0,0);

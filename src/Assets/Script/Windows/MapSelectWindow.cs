@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 public class MapSelectWindow : Window {
 
@@ -245,11 +246,11 @@ public class MapSelectWindow : Window {
         {
             if( PlayerData.instance.myInfo.oilTime == null || PlayerData.instance.myInfo.oilTime == string.Empty )
             {
-                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.AddMinutes(7).ToString("MM/dd/yyyy HH:mm:ss");
+                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.AddMinutes(7).ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             }
             else
             {
-                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
             }
         }
         
@@ -271,7 +272,7 @@ public class MapSelectWindow : Window {
         iTween.ScaleTo(oilSubtrack, new Vector3(2f,2f,1f), 0.5f);
         yield return new WaitForSeconds(0.6f);
 
-        while(null != gameObject.GetComponent<iTween>())
+        while(null != oilSubtrack.GetComponent<iTween>())
         {
             Destroy(oilSubtrack.GetComponent<iTween>());
             yield return new WaitForEndOfFrame();

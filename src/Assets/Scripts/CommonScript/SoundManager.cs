@@ -24,12 +24,13 @@ public class SoundManager : MonoBehaviour {
 	
 	void Awake()
 	{
-		if (_instance)
+		if (_instance && _instance != this)
 		{
 			DestroyImmediate(this.gameObject);
 		}
 		else
 		{
+			_instance = this;
 			DontDestroyOnLoad(this);
 		}
 	}
@@ -111,7 +112,7 @@ public class SoundManager : MonoBehaviour {
 
 	public void SetSFXMute(bool b)
 	{
-		if(!isSfxMute) {
+		if(b) {
 			isSfxMute = true;
 		} else {
 			isSfxMute = false;

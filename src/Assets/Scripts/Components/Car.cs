@@ -37,6 +37,7 @@ public class Car : MonoBehaviour {
 	public Vector3 relativeVelocity = Vector3.zero;	
 	public bool clashPuddle;
 	public bool clashObject;	
+	protected System.Collections.IEnumerator clashRoutine;	// the running ClashObject, stopped by the next clash
 	public Vector3 blowVelocity = Vector3.zero;
 	public int license = 1;
 	
@@ -138,7 +139,7 @@ public class Car : MonoBehaviour {
 		for(int i=0; i<gameObject.transform.GetChildCount();i++)
 		{
 			Transform child = gameObject.transform.GetChild(i);
-			if(child.name.Contains("CameraLock"))continue;
+			if(child.name.Contains("CameraLock") || child == bodyPivot.transform)continue;
 			if(child.name.Contains("CarCollider"))
 			{
 				boxCollider = child.GetComponent<BoxCollider>();

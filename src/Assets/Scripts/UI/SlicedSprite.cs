@@ -187,6 +187,7 @@ public class SlicedSprite : PackedSprite
 
 	public override void SetColor( Color c )
 	{
+		color	= c;
 		if( base.m_spriteMesh == null )	return;
 
 		for( int i = 0; i < m_spriteMesh.color.Length; i++ )

@@ -86,7 +86,7 @@ public class SceneManager : MonoBehaviour
     void OnApplicationQuit()
     {
         float f = Time.realtimeSinceStartup - totalPlayTime;		//게임의 총 플레이시간
-        BaiduManager.instance.OnStatistics("play_time", string.Empty, (int)((f / 1000f) / 60f % 60)); 
+        BaiduManager.instance.OnStatistics("play_time", string.Empty, (int)(f / 60f % 60)); 
     }
 
 	void Awake()
@@ -859,7 +859,7 @@ public class SceneManager : MonoBehaviour
                             break;
                         case 6:
                             int ran = UnityEngine.Random.Range(0, 100);
-                            if (ran <= 33)
+                            if (i == 0 && ran <= 33)
                                 objName = "BoosterJapan";
                             break;
                     }
@@ -879,7 +879,7 @@ public class SceneManager : MonoBehaviour
                             break;
                         case 6:
                             int ran = UnityEngine.Random.Range(0, 100);
-                            if (ran <= 33)
+                            if (i == 0 && ran <= 33)
                                 objName = "BoosterPremium";
                             break;
                     }
@@ -1006,7 +1006,7 @@ public class SceneManager : MonoBehaviour
                         break;
                     case 6:
                         int ran = UnityEngine.Random.Range(0, 100);
-                        if (ran <= 33)
+                        if (i == 0 && ran <= 33)
                             objName = "BoosterJapan";
                         break;
                 }
@@ -1026,7 +1026,7 @@ public class SceneManager : MonoBehaviour
                         break;
                     case 6:
                         int ran = UnityEngine.Random.Range(0, 100);
-                        if (ran <= 33)
+                        if (i == 0 && ran <= 33)
                             objName = "BoosterPremium";
                         break;
                 }

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 public class TopMenuWindow : Window
 {
@@ -184,7 +185,7 @@ public class TopMenuWindow : Window
 
         if (PlayerData.instance.myInfo.oil < (PlayerData.instance.myInfo.MAX_CHARGE_OIL))
         {
-            if (PlayerData.instance.remainRechargeTime != null || PlayerData.instance.remainRechargeTime != string.Empty)
+            if (PlayerData.instance.remainRechargeTime != null && PlayerData.instance.remainRechargeTime != string.Empty)
             {
                 textOil.Color = new Color(1f, 1f, 1f, 1f);
                 textOil.Text = PlayerData.instance.remainRechargeTime;
@@ -351,7 +352,7 @@ public class TopMenuWindow : Window
                 if (PlayerData.instance.myInfo.oil > 999f)
                     PlayerData.instance.myInfo.oil = 999f;
 
-                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 
                 UpdateOilUI();
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class ExchangeStore : MonoBehaviour
 {
@@ -150,12 +151,12 @@ public class ExchangeStore : MonoBehaviour
                     Data_GameItem _item = DataManager.instance.GetGameItem(301);
                     PlayerData.instance.myInfo.cash -= _item.Price_Diamond;
                     PlayerData.instance.myInfo.oil += _item.Add_Count;
-                    SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
                     WindowManager.instance.WndTop.textDia.Text = PlayerData.instance.myInfo.cash.ToString();
                     if (PlayerData.instance.myInfo.oil > 999)
                         PlayerData.instance.myInfo.oil = 999;
 
-                    PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+                    PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
+                    SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
 
                     WindowManager.instance.WndTop.UpdateOilUI();
                     if (PlayerData.instance.myInfo.oil > PlayerData.instance.myInfo.MAX_CHARGE_OIL)

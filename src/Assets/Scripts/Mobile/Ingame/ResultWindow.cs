@@ -1,6 +1,7 @@
 using System;
 using System.Timers;
 using UnityEngine;
+using System.Globalization;
 
 public class ResultWindow : MonoBehaviour
 {
@@ -339,8 +340,8 @@ public class ResultWindow : MonoBehaviour
 
 		if( PlayerData.instance.myInfo.oil == PlayerData.instance.myInfo.MAX_CHARGE_OIL )
 		{
-			if( PlayerData.instance.myInfo.oilTime == null || PlayerData.instance.myInfo.oilTime == string.Empty )		PlayerData.instance.myInfo.oilTime	= DateTime.Now.AddMinutes( 7 ).ToString( "MM/dd/yyyy HH:mm:ss" );
-			else																										PlayerData.instance.myInfo.oilTime	= DateTime.Now.ToString( "MM/dd/yyyy HH:mm:ss" );
+			if( PlayerData.instance.myInfo.oilTime == null || PlayerData.instance.myInfo.oilTime == string.Empty )		PlayerData.instance.myInfo.oilTime	= DateTime.Now.AddMinutes( 7 ).ToString( "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture );
+			else																										PlayerData.instance.myInfo.oilTime	= DateTime.Now.ToString( "MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture );
 		}
 
 		PlayerData.instance.myInfo.oil--;

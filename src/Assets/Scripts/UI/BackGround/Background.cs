@@ -157,7 +157,7 @@ public class Background : MonoBehaviour
             case State.Act_Move_Hide:
                 fActTime += Time.deltaTime * 5.0f;
                 Vector3 vPos = ObjBackground.transform.localPosition;
-                ObjBackground.transform.localPosition = Vector3.Lerp(new Vector3(vPos.x, vPos.y, -200.0f), new Vector3(vPos.x, -500.0f, -31.0f), fActTime * fActTime);
+                ObjBackground.transform.localPosition = Vector3.Lerp(new Vector3(vPos.x, vPos.y, -200.0f), new Vector3(vPos.x, -500.0f, -200.0f), fActTime * fActTime);
                 if (fActTime > 1.0f)
                 {
                     ObjBackground.transform.localPosition = new Vector3(ObjBackground.transform.localPosition.x, -500.0f, -200.0f);
@@ -297,7 +297,7 @@ public class Background : MonoBehaviour
     {
         for (int i = 0; i < carsGroupByClass[0].Count; i++)
         {
-            if (carsGroupByClass[0][i].Key == carsGroupByClass[1][carsGroupByClass[1].Count - 1].Key)
+            if (carsGroupByClass[0][i].Key == id)
             {
                 PlayerData.instance.myInfo.lastPlayIndex = i;
                 break;

@@ -183,14 +183,13 @@ public class ImageNumber : MonoBehaviour
 		}
 		set
 		{
+			color	= value;
 			if( conImage.Count <= 0 )	return;
 
 			for( int i = 0; i < conImage.Count; i++ )
 			{
 				conImage[i].Color	= value;
 			}
-
-			color	= value;
 		}
 	}
 }

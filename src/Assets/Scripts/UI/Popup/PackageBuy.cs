@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class PackageBuy : MonoBehaviour 
 {
@@ -176,7 +177,7 @@ public class PackageBuy : MonoBehaviour
 		}
 		Data_GameItem itemDIO = DataManager.instance.GetGameItem(301);
 		PlayerData.instance.myInfo.oil += itemDIO.Add_Count;
-		PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss");
+		PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		
 		if(Application.loadedLevelName != "MainMenu")
 		{

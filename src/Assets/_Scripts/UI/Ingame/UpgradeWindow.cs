@@ -144,12 +144,12 @@ public class UpgradeWindow : Window {
             SceneManager.instance.popupMissionComplete.transform.localPosition = new Vector3(0, 0, 200);
 
 
-        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
         if (!PlayerData.instance.myInfo.isCarUpgrade)
         {
             PlayerData.instance.myInfo.isCarUpgrade = true;
             BaiduManager.instance.OnStatistics("car_upgrade", string.Empty, 0);
         }
+        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
     }
 
     void OnClickUpgrade2()
@@ -228,12 +228,12 @@ public class UpgradeWindow : Window {
             SceneManager.instance.popupMissionComplete.transform.localPosition = new Vector3(0, 0, 200);
 
 
-        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
         if (!PlayerData.instance.myInfo.isCarUpgrade)
         {
             PlayerData.instance.myInfo.isCarUpgrade = true;
             BaiduManager.instance.OnStatistics("car_upgrade", string.Empty, 0);
         }
+        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
     }
 
     void OnClickUpgrade3()
@@ -312,12 +312,12 @@ public class UpgradeWindow : Window {
             SceneManager.instance.popupMissionComplete.transform.localPosition = new Vector3(0, 0, 200);
 
 
-        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
         if (!PlayerData.instance.myInfo.isCarUpgrade)
         {
             PlayerData.instance.myInfo.isCarUpgrade = true;
             BaiduManager.instance.OnStatistics("car_upgrade", string.Empty, 0);
         }
+        SaveDataManager.SavePlayerInfo(PlayerData.instance.myInfo);
     }
 
     void OnClickBack()

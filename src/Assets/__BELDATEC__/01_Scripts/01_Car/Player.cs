@@ -1046,8 +1046,9 @@ public class Player : Car
 
 	public void ClashProcessing(int direction, int upDown, float disparity, float velocity)
 	{
-		StopCoroutine("ClashObject");
-		StartCoroutine(ClashObject(direction, upDown, disparity, velocity));
+		if(clashRoutine != null) StopCoroutine(clashRoutine);
+		clashRoutine = ClashObject(direction, upDown, disparity, velocity);
+		StartCoroutine(clashRoutine);
 		StartCoroutine(CarCrashing(0.5f));
 	}
 

@@ -170,7 +170,7 @@ public class TTIngame : MonoBehaviour
 				}
 				else if(state == State.state3)
 				{
-					StartCoroutine(CaseChek());
+					StartCoroutine("CaseChek");
 				}
 				else if(state == State.state10)
 				{
@@ -269,7 +269,7 @@ public class TTIngame : MonoBehaviour
 					tutorialCase[7].transform.GetComponentInChildren<TTcItem>().icon.PlayAnim(0);
 					tutorialCase[7].transform.GetComponentInChildren<TTcItem>().icon.SetCurFrame(0);
 					tutorialCase[7].transform.GetComponentInChildren<TTcItem>().icon.PauseAnim();
-					StartCoroutine(CaseChek());
+					StartCoroutine("CaseChek");
 					break;
 				case State.state9:
 					tutorialCase[7].gameObject.SetActiveRecursively(false);
@@ -283,17 +283,17 @@ public class TTIngame : MonoBehaviour
 				case State.state10:
 					SceneManager.instance.inGameUI.FeverBtnOnOff(true);
 					index = (int)SceneManager.instance.playerC.destroyCount;
-					StartCoroutine(CaseChek());
+					StartCoroutine("CaseChek");
 					break;
 				case State.state11:
 					tutorialCase[9].gameObject.SetActiveRecursively(false);
 					count = 0;
-					StartCoroutine(CaseChek());
+					StartCoroutine("CaseChek");
 					break;
 				case State.state12:
 					tutorialCase[10].gameObject.SetActiveRecursively(false);
 					SceneManager.instance.inGameUI.ttfeverExperience();
-					StartCoroutine(CaseChek());
+					StartCoroutine("CaseChek");
 					break;
 				case State.state13:
 					tutorialCase[9].gameObject.SetActiveRecursively(false);
@@ -354,7 +354,7 @@ public class TTIngame : MonoBehaviour
 			tArrow[1].gameObject.SetActiveRecursively(false);
 		}
 
-		StartCoroutine(CaseChek());
+		StartCoroutine("CaseChek");
 	}
 
 	private void OnClickL()
@@ -366,7 +366,7 @@ public class TTIngame : MonoBehaviour
 			Time.timeScale = 1;
 			tutorialCase[2].GetComponent<TTcItem>().objBG.gameObject.SetActiveRecursively( false );
 
-			StartCoroutine(CaseChek());
+			StartCoroutine("CaseChek");
 		}
 
 	}
@@ -450,7 +450,7 @@ public class TTIngame : MonoBehaviour
 		{
 			tutorialCase[1].gameObject.SetActiveRecursively(false);
 			Time.timeScale = 1;
-			StartCoroutine(CaseChek());
+			StartCoroutine("CaseChek");
 		}else if(state == State.state9)
 		{
 			tutorialCase[8].gameObject.SetActiveRecursively(false);
@@ -464,7 +464,7 @@ public class TTIngame : MonoBehaviour
 			tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[1].gameObject.transform.localPosition += v;
 			tutorialCase[3].gameObject.SetActiveRecursively(false);
 			Time.timeScale = 1;
-			StartCoroutine(CaseChek());
+			StartCoroutine("CaseChek");
 		}
 
 	}
@@ -546,7 +546,7 @@ public class TTIngame : MonoBehaviour
 		|| ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE
 		|| ( ( (UIButton)(object)ptr.targetObj ).controlState == UIButton.CONTROL_STATE.ACTIVE && ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG ) )
 		{
-			SoundManager.instance.PlaySFX("CLICK0");
+			if( ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS ) SoundManager.instance.PlaySFX("CLICK0");
 			( (UIButton)(object)ptr.targetObj ).Color = new Color( .5f, .5f, .5f, 1 );
 
 		}else
