@@ -166,7 +166,11 @@ public class BoostTests
 		Game.Wait(0.3f);
 		Assert.Equal(50000, SM.GetBonusMissionReward());
 		Assert.True(Hud.Score - score >= 50000);
-		Assert.True(Hud.BonusMission.transform.localPosition.y > y);
+		float up = Hud.BonusMission.transform.localPosition.y;
+		Assert.True(up > y && up < -212f, "up " + up);	// still sliding up
+		Game.Wait(1.5f);
+		float down = Hud.BonusMission.transform.localPosition.y;
+		Assert.True(down > y && down < -212f, "down " + down);	// after a second shown, sliding back
 	}
 
 	// The random box's magnet pulls energy (1 gold) and coins (10 and 100 gold) from two lanes away and collects them.
@@ -238,6 +242,10 @@ public class BoostTests
 	public void BoostLevelGoesUpEveryThirtyCombo()
 	{
 		ToRace();
+		ImageNumber number = Hud.Combo.numCombo1;	// no combo shown yet: its colour is kept for the digits to come
+		number.fontColor = new Color(1f, 1f, 1f, 0.5f);
+		number.Number = 3;
+		Assert.Equal(0.5f, number.conImage[0].Color.a);
 		int[] combo = { 29, 30, 59, 60, 89, 90 };
 		int[] level = { 0, 1, 1, 2, 2, 3 };
 		for (int i = 0; i < combo.Length; i++)

@@ -223,6 +223,7 @@ public class CarTests
 		Assert.False(Active("ReadyWindow/Right/BtnStart"));
 		ShowCar(10102);
 		Game.Tap("ReadyWindow/Right/BtnStart");
+		Assert.Equal(1, Info.lastPlayIndex);	// 10102, the second of all cars, not the newest owned
 		Game.Wait(1f);
 		Assert.Equal(Window.Main.MapSelect, WindowManager.instance.GetCurrentWindow());
 		Game.Tap("BtnMap0");

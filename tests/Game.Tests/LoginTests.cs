@@ -134,4 +134,22 @@ public class LoginTests : IDisposable
 		Assert.True(info.isBuyCar && info.tt_Robby[0] && info.tt_InGame[0]);
 		Assert.Equal(31, info.successfulTiltle.Count);
 	}
+
+	// The sound manager stays one: kept when a script reads it before its Awake runs, and a second one made by a scene
+	// that holds its own goes even when nothing has read the first.
+	[Fact]
+	public void SoundManagerStaysOneWhenReadBeforeItsAwakeOrMadeTwice()
+	{
+		Engine.Reset();
+		Engine.BeginBuild();
+		SoundManager first = new GameObject("SoundManager").AddComponent<SoundManager>();
+		Assert.Same(first, SoundManager.instance);
+		Engine.EndBuild();
+		Assert.True(first);
+		Engine.Reset();
+		first = new GameObject("SoundManager").AddComponent<SoundManager>();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(SoundManager)));
+		Assert.Same(first, SoundManager.instance);
+	}
 }

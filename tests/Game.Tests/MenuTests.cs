@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -92,6 +93,15 @@ public class MenuTests
 		Info.oilTime = Stamp(DateTime.Now.AddMinutes(-30));
 		Game.Wait(1.1f);
 		Assert.Equal(7f, Info.oil);
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");	// a device whose dates are day first
+		try
+		{
+			Info.oil = 3;
+			Info.oilTime = Stamp(DateTime.Now.AddMinutes(-9));
+			Game.Wait(1.1f);
+			Assert.Equal(4f, Info.oil);
+		}
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
 	}
 
 	[Fact]

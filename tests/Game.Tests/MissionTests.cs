@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -225,14 +226,20 @@ public class MissionTests
 		Play.ToMenu(dir);
 		Assert.False(Active("DailyCheck"));
 
-		// the next day: day 2 pays 3000 gold, also when the menu was opened before without taking it
+		// the next day: day 2 pays 3000 gold, also when the menu was opened before without taking it, and on a device
+		// whose dates are day first
 		Info.beforeDay = DateTime.Today.AddDays(-1).ToString("MM/dd/yyyy HH:mm:ss");
 		SaveDataManager.SavePlayerInfo(Info);
-		Play.ToMenu(dir);
-		Play.ToMenu(dir);
-		Assert.Equal("2", GameObject.Find("DailyCheck/DayNum").GetComponent<SpriteText>().Text);
-		Game.Tap("DailyCheck/btnDGet");
-		Assert.Equal(3000, Info.money);
+		CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+		try
+		{
+			Play.ToMenu(dir);
+			Play.ToMenu(dir);
+			Assert.Equal("2", GameObject.Find("DailyCheck/DayNum").GetComponent<SpriteText>().Text);
+			Game.Tap("DailyCheck/btnDGet");
+			Assert.Equal(3000, Info.money);
+		}
+		finally { CultureInfo.CurrentCulture = CultureInfo.InvariantCulture; }
 	}
 
 	[Fact]

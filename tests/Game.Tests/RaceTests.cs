@@ -146,6 +146,18 @@ public class RaceTests
 		Assert.True(Until(() => Hud.ContinueEff.gameObject.active, 5f));
 	}
 
+	// A dodger (aiType 3) sees the player coming up close behind in its lane and leaves the lane.
+	[Fact]
+	public void DodgerSeesThePlayerCloseBehindAndLeavesItsLane()
+	{
+		ToRace();
+		Npc npc = InFront(false);
+		npc.aiType = 3;
+		npc.aiCheck = true;	// its AI runs from 1.1 s after it came
+		npc.transform.position = Car.transform.position + new Vector3(0f, 0.1f, 20f);
+		Assert.True(Until(() => npc.moveLine, 0.5f));
+	}
+
 	[Fact]
 	public void HudShowsClockSpeedScoreGoldAndNextTitle()
 	{

@@ -51,6 +51,8 @@ public class TutorialTests
 		TTRobby r = TTRobby.instance;
 		float oil = Info.oil;
 		Assert.Equal(TTRobby.State.State1, r.state);
+		r.back_Under.Color = new Color(1f, 1f, 1f, 0.5f);
+		Assert.Equal(0.5f, r.back_Under.Color.a);
 		Assert.True(r.caseimg[0].active && On(r.t_Next_btn));
 		float readyZ = r.readyBtn.transform.position.z;
 		Game.Tap("t_Next_btn");
