@@ -486,7 +486,7 @@ public class Npc : Car
 				RaycastHit rayhit;
 				if (SceneManager.instance.playerC.carPos.z <= carPos.z + 3f)
 				{
-					if (Physics.SphereCast(carPos, 5f, Vector3.back, out rayhit, backRayDistance))
+					if (Physics.SphereCast(carPos, 5f, Vector3.back, out rayhit, backRayDistance))	// a lane wide, so the lanes beside are seen too
 					{
 						if (rayhit.transform.root != null)
 						{
