@@ -1,4 +1,4 @@
-// The generic filler (DESIGN.md "The start"): after a scene's or prefab's objects are made, every Unity-serialized
+// The generic filler: after a scene's or prefab's objects are made, every Unity-serialized
 // field of a game script that the host left unset is filled the plain way. Art and controls get a blank placeholder
 // child named after the field; a field of a game script type that stands on its own in a scene gets the scene's object
 // (or stays null when the scene has none); other game script types get a placeholder child carrying that script.

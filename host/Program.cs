@@ -1,4 +1,4 @@
-// The start program (DESIGN.md "The start"): plays the engine's part. It loads the Login scene and runs frames at a
+// The start program: plays the engine's part. It loads the Login scene and runs frames at a
 // fixed step, reading commands from standard input, one a line: wait S, tap [NAME], key NAME [S], slide NAME VALUE,
 // show [NAME], quit. At the end of the input it quits the way the game does (Application.Quit). The save file goes to
 // $RACING_DATA_DIR, else ~/.racing_game. Game is also the entry the tests use to build and drive the scenes the same way.

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 8: choosing, buying and upgrading cars in MainMenu (ReadyWindow, Background, UpgradeWindow, the popups).
+// Choosing, buying and upgrading cars in MainMenu (ReadyWindow, Background, UpgradeWindow, the popups).
 public class CarTests
 {
 	static MyInfo Info { get { return PlayerData.instance.myInfo; } }

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// The main menu (issue 6): top bar, moving between windows, oil, options, quit.
+// The main menu: top bar, moving between windows, oil, options, quit.
 public class MenuTests
 {
 	static TopMenuWindow Top { get { return WindowManager.instance.WndTop; } }

@@ -3,7 +3,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Issue 7: missions, titles, level-ups and the daily reward (MissionWindow, MissionListItem, TitleListItem, the mission,
+// Missions, titles, level-ups and the daily reward (MissionWindow, MissionListItem, TitleListItem, the mission,
 // level-up and title popups, DailyCheck, SceneManager's mission and title rules).
 public class MissionTests
 {
