@@ -37,11 +37,11 @@ public class PaymentWindow : MonoBehaviour {
 
     private bool clickthis;
 
-    public void Init(int GetType)
+    public void Init(int type)
     {
         clickthis = false;
 
-        buytype = GetType;
+        buytype = type;
 
         if (buytype == 0)
         {
@@ -227,9 +227,9 @@ public class PaymentWindow : MonoBehaviour {
                                 ReadyWindow ready = WindowManager.instance.GetWindow(Window.Main.Ready) as ReadyWindow;
                                 if (ready != null)
                                 {
-                                    ready.textAllCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + 
-                                        WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-                                    ready.textMyCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+                                    ready.textAllCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString() + " / " + 
+                                        WindowManager.instance.background.carLists[0].Count.ToString();
+                                    ready.textMyCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString();
                                     ready.SetBuyCar();
                                 }
                             }
@@ -285,7 +285,7 @@ public class PaymentWindow : MonoBehaviour {
                             PlayerData.instance.myInfo.mapBuy = 8;
                         }
                         Wnd = WindowManager.instance.window[3];
-                        Wnd.GetComponent<MapSelectWindow>().tempVal = 1;
+                        Wnd.GetComponent<MapSelectWindow>().selectedMap = 1;
                         Wnd.GetComponent<MapSelectWindow>().SimplicityStore.SetActiveRecursively(true);
                     }
                     else if (buytype == 7)
@@ -302,7 +302,7 @@ public class PaymentWindow : MonoBehaviour {
                             PlayerData.instance.myInfo.mapBuy = 9;
                         }
                         Wnd = WindowManager.instance.window[3];
-                        Wnd.GetComponent<MapSelectWindow>().tempVal = 2;
+                        Wnd.GetComponent<MapSelectWindow>().selectedMap = 2;
                         Wnd.GetComponent<MapSelectWindow>().SimplicityStore.SetActiveRecursively(true);
                     }
 

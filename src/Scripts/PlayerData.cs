@@ -221,9 +221,9 @@ public class PlayerData :　MonoBehaviour
 
 		DateTime curTime = DateTime.Now;
 		DateTime aimTime = DateTime.Parse(myInfo.oilTime, CultureInfo.InvariantCulture);
-		DateTime aimTime_1 = aimTime.AddMinutes(Mathf.Floor(7.0f));
+		DateTime nextOilTime = aimTime.AddMinutes(Mathf.Floor(7.0f));
 		
-		TimeSpan ts = aimTime_1 - curTime;
+		TimeSpan ts = nextOilTime - curTime;
 		
 		if(ts.TotalSeconds < 0)
 		{

@@ -109,8 +109,8 @@ public class ReadyWindow : Window
 		
 		SetCarInfo();
 		Name.PlayAnim(WindowManager.instance.background.GetCurCarIndex().ToString());
-		textAllCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-		textMyCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+		textAllCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString() + " / " + WindowManager.instance.background.carLists[0].Count.ToString();
+		textMyCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString();
 		Name.SetSize(Name.ImageSize.x, Name.ImageSize.y);
 		
 		BtnAllCar.Color = new Color(1,1,1,1);
@@ -133,8 +133,8 @@ public class ReadyWindow : Window
 		
 		SetCarInfo();
 		Name.PlayAnim(WindowManager.instance.background.GetCurCarIndex().ToString());
-		textAllCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-		textMyCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+		textAllCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString() + " / " + WindowManager.instance.background.carLists[0].Count.ToString();
+		textMyCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString();
 		
 		Name.SetSize(Name.ImageSize.x, Name.ImageSize.y);
 	}
@@ -298,9 +298,9 @@ public class ReadyWindow : Window
 		SoundManager.instance.PlaySFX("CLICK0");
 		
 		bool isCheck = false;
-		for(int i=0; i<WindowManager.instance.background.carsGroupByClass[1].Count; i++)
+		for(int i=0; i<WindowManager.instance.background.carLists[1].Count; i++)
 		{
-			if(WindowManager.instance.background.carsGroupByClass[1][i].Key == WindowManager.instance.background.GetCurCarIndex())
+			if(WindowManager.instance.background.carLists[1][i].Key == WindowManager.instance.background.GetCurCarIndex())
 			{
 				isCheck = true;
 				break;
@@ -363,10 +363,10 @@ public class ReadyWindow : Window
 		selectBoosterTime = DataManager.instance.GetBoosterTime(selectCar.BoosterTime);
 		selectBoosterCnt = DataManager.instance.GetBoosterCnt(selectCar.BoosterCnt);
 		
-		BarAblility[0].Value	= (float)(selectEngine.Speed_Max + selectBoosterCnt.Speed_Max)/900f;
-		BarAblility[1].Value	= (float)(selectEngine.Speed_Acc + selectBoosterCnt.Speed_Acc)/130f;
-		BarAblility[2].Value	= (float)selectCar.Handle/28f;
-		BarAblility[3].Value	= (float)(selectBoosterTime.BoosterTime)*5f/37.5f;
+		BarAblility[0].Value	= (selectEngine.Speed_Max + selectBoosterCnt.Speed_Max)/900f;
+		BarAblility[1].Value	= (selectEngine.Speed_Acc + selectBoosterCnt.Speed_Acc)/130f;
+		BarAblility[2].Value	= selectCar.Handle/28f;
+		BarAblility[3].Value	= selectBoosterTime.BoosterTime*5f/37.5f;
 		BarAblility[4].Value	= (float)(selectBoosterCnt.BoosterCnt)/15f;
 		
 		textAbility[0].Text		= (selectEngine.Speed_Max + selectBoosterCnt.Speed_Max).ToString();
@@ -385,10 +385,10 @@ public class ReadyWindow : Window
 		_selectMaxBoosterTime = DataManager.instance.GetBoosterTime(selectCar.BoosterTime + selectCar.boosterTimeLimit);
 		_selectMaxBoosterCnt = DataManager.instance.GetBoosterCnt(selectCar.BoosterCnt + selectCar.boosterCntLimit);
 		
-		BarAblilityMax[0].Value	= (float)(_selectMaxEngine.Speed_Max + _selectMaxBoosterCnt.Speed_Max)/900f;
-		BarAblilityMax[1].Value	= (float)(_selectMaxEngine.Speed_Acc + _selectMaxBoosterCnt.Speed_Acc)/130f;
-		BarAblilityMax[2].Value	= (float)selectCar.Handle/28f;
-		BarAblilityMax[3].Value	= (float)(_selectMaxBoosterTime.BoosterTime)*5f/37.5f;
+		BarAblilityMax[0].Value	= (_selectMaxEngine.Speed_Max + _selectMaxBoosterCnt.Speed_Max)/900f;
+		BarAblilityMax[1].Value	= (_selectMaxEngine.Speed_Acc + _selectMaxBoosterCnt.Speed_Acc)/130f;
+		BarAblilityMax[2].Value	= selectCar.Handle/28f;
+		BarAblilityMax[3].Value	= _selectMaxBoosterTime.BoosterTime*5f/37.5f;
 		BarAblilityMax[4].Value	= (float)(_selectMaxBoosterCnt.BoosterCnt)/15f;
 		
 		int carProperty = WindowManager.instance.background.GetCurCarIndex() - 10000;
@@ -416,10 +416,10 @@ public class ReadyWindow : Window
 			_selectBoosterTime = DataManager.instance.GetBoosterTime(car.boosterTimeID);
 			_selectBoosterCnt = DataManager.instance.GetBoosterCnt(car.boosterCntID);
 			
-			BarAblilityUpgrade[0].Value	= (float)(_selectEngine.Speed_Max + _selectBoosterCnt.Speed_Max)/900f;
-			BarAblilityUpgrade[1].Value	= (float)(_selectEngine.Speed_Acc + _selectBoosterCnt.Speed_Acc)/130f;
-			BarAblilityUpgrade[2].Value	= (float)selectCar.Handle/28f;
-			BarAblilityUpgrade[3].Value	= (float)(_selectBoosterTime.BoosterTime)*5f/37.5f;
+			BarAblilityUpgrade[0].Value	= (_selectEngine.Speed_Max + _selectBoosterCnt.Speed_Max)/900f;
+			BarAblilityUpgrade[1].Value	= (_selectEngine.Speed_Acc + _selectBoosterCnt.Speed_Acc)/130f;
+			BarAblilityUpgrade[2].Value	= selectCar.Handle/28f;
+			BarAblilityUpgrade[3].Value	= _selectBoosterTime.BoosterTime*5f/37.5f;
 			BarAblilityUpgrade[4].Value	= (float)(_selectBoosterCnt.BoosterCnt)/15f;
 			
 			textAbility[0].Text		= (_selectEngine.Speed_Max + _selectBoosterCnt.Speed_Max).ToString();
@@ -586,8 +586,8 @@ public class ReadyWindow : Window
 						
 						PopupWindow.Instance.MessagePopup_Small.Show(MessagePopup_s.MessageType.BuySuccess, 1);
 						WindowManager.instance.background.AddMyCar(WindowManager.instance.background.GetCurCarIndex());
-						textAllCarCount.Text 			= WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-						textMyCarCount.Text 			= WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+						textAllCarCount.Text 			= WindowManager.instance.background.carLists[1].Count.ToString() + " / " + WindowManager.instance.background.carLists[0].Count.ToString();
+						textMyCarCount.Text 			= WindowManager.instance.background.carLists[1].Count.ToString();
 					}
 				}
 				else
@@ -625,8 +625,8 @@ public class ReadyWindow : Window
 						
 						PopupWindow.Instance.MessagePopup_Small.Show(MessagePopup_s.MessageType.BuySuccess, 1);
 						WindowManager.instance.background.AddMyCar(WindowManager.instance.background.GetCurCarIndex());
-						textAllCarCount.Text 			= WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-						textMyCarCount.Text 			= WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+						textAllCarCount.Text 			= WindowManager.instance.background.carLists[1].Count.ToString() + " / " + WindowManager.instance.background.carLists[0].Count.ToString();
+						textMyCarCount.Text 			= WindowManager.instance.background.carLists[1].Count.ToString();
 					}
 				}
 				else

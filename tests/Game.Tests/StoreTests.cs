@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Store, packages and map select (issue 9), played through the MainMenu scene as host/ builds it.
+// Store, packages and map select, played through the MainMenu scene as host/ builds it.
 public class StoreTests
 {
 	static MyInfo Info { get { return PlayerData.instance.myInfo; } }
@@ -200,7 +200,7 @@ public class StoreTests
 			ToMapSelect();
 			Tap("BtnMap1");
 			Assert.True(Active("SimplicityStore"));
-			Assert.Equal(1, Map.tempVal);
+			Assert.Equal(1, Map.selectedMap);
 			Assert.Equal(1f, Info.mapBuy);	// the phone path leaves the map unbought
 
 			Tap("MapSelectWindow/Center/BtnBack");

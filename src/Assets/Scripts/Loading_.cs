@@ -50,18 +50,18 @@ public class Loading : MonoBehaviour {
 					spriteMission[i].PauseAnim();
 					spriteMission[i].SetSize(spriteMission[i].ImageSize.x, spriteMission[i].ImageSize.y);
 					
-					int target = 0;
+					int progress = 0;
 					switch(PlayerData.instance.myInfo.currentMission[i].type)
 					{
-						case 1: target = (int)PlayerData.instance.myInfo.playTime; break;
-						case 2: target = (int)PlayerData.instance.myInfo.playCount; break;
-						case 3: target = (int)PlayerData.instance.myInfo.goldCount; break;
-						case 4: target = (int)PlayerData.instance.myInfo.destroyCount; break;
-						case 5: target = (int)PlayerData.instance.myInfo.upgradeCount; break;
+						case 1: progress = (int)PlayerData.instance.myInfo.playTime; break;
+						case 2: progress = (int)PlayerData.instance.myInfo.playCount; break;
+						case 3: progress = (int)PlayerData.instance.myInfo.goldCount; break;
+						case 4: progress = (int)PlayerData.instance.myInfo.destroyCount; break;
+						case 5: progress = (int)PlayerData.instance.myInfo.upgradeCount; break;
 						case 6: break;
-						case 7: target = (int)PlayerData.instance.myInfo.itemBuyCount; break;
-						case 8: target = (int)PlayerData.instance.myInfo.boosterChargeCount; break;
-						case 9: target = (int)PlayerData.instance.myInfo.feverChargeCount; break;
+						case 7: progress = (int)PlayerData.instance.myInfo.itemBuyCount; break;
+						case 8: progress = (int)PlayerData.instance.myInfo.boosterChargeCount; break;
+						case 9: progress = (int)PlayerData.instance.myInfo.feverChargeCount; break;
 						case 10: case 11: case 12: break;
 					}
 					if(PlayerData.instance.myInfo.currentMission[i].type == 6 || PlayerData.instance.myInfo.currentMission[i].type >= 10)
@@ -70,7 +70,7 @@ public class Loading : MonoBehaviour {
 					}
 					else
 					{
-						targetValue[i].Text = target.ToString()+" / "+PlayerData.instance.myInfo.currentMission[i].accure.ToString();
+						targetValue[i].Text = progress.ToString()+" / "+PlayerData.instance.myInfo.currentMission[i].accure.ToString();
 					}
 				}
 			}
@@ -194,18 +194,18 @@ public class Loading : MonoBehaviour {
 				spriteMission[i].PauseAnim();
 				spriteMission[i].SetSize(spriteMission[i].ImageSize.x, spriteMission[i].ImageSize.y);
 				
-				int target = 0;
+				int progress = 0;
 				switch(PlayerData.instance.myInfo.currentMission[i].type)
 				{
-					case 1: target = (int)PlayerData.instance.myInfo.playTime; break;
-					case 2: target = (int)PlayerData.instance.myInfo.playCount; break;
-					case 3: target = (int)PlayerData.instance.myInfo.goldCount; break;
-					case 4: target = (int)PlayerData.instance.myInfo.destroyCount; break;
-					case 5: target = (int)PlayerData.instance.myInfo.upgradeCount; break;
+					case 1: progress = (int)PlayerData.instance.myInfo.playTime; break;
+					case 2: progress = (int)PlayerData.instance.myInfo.playCount; break;
+					case 3: progress = (int)PlayerData.instance.myInfo.goldCount; break;
+					case 4: progress = (int)PlayerData.instance.myInfo.destroyCount; break;
+					case 5: progress = (int)PlayerData.instance.myInfo.upgradeCount; break;
 					case 6: break;
-					case 7: target = (int)PlayerData.instance.myInfo.itemBuyCount; break;
-					case 8: target = (int)PlayerData.instance.myInfo.boosterChargeCount; break;
-					case 9: target = (int)PlayerData.instance.myInfo.feverChargeCount; break;
+					case 7: progress = (int)PlayerData.instance.myInfo.itemBuyCount; break;
+					case 8: progress = (int)PlayerData.instance.myInfo.boosterChargeCount; break;
+					case 9: progress = (int)PlayerData.instance.myInfo.feverChargeCount; break;
 					case 10: case 11: case 12: break;
 				}
 				
@@ -215,7 +215,7 @@ public class Loading : MonoBehaviour {
 				}
 				else
 				{
-					targetValue[i].Text = target.ToString()+" / "+PlayerData.instance.myInfo.currentMission[i].accure.ToString();
+					targetValue[i].Text = progress.ToString()+" / "+PlayerData.instance.myInfo.currentMission[i].accure.ToString();
 				}
 			}
 		}

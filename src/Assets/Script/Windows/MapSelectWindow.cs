@@ -13,7 +13,7 @@ public class MapSelectWindow : Window {
 	public GameObject	Bottom;				// 맵선택멘트 부모
 	public Loading loading;
 	public GameObject SimplicityStore;
-	public int tempVal;
+	public int selectedMap;
 	private Color	initColor;
 	private Vector3	initPosition;
 	private Vector3[] wantPositions;
@@ -92,7 +92,7 @@ public class MapSelectWindow : Window {
 	}
 	public void ReturnedMapFunc()
 	{
-		switch(tempVal)
+		switch(selectedMap)
 		{
 		case 0 :
 			MapSelect(0);
@@ -127,7 +127,7 @@ public class MapSelectWindow : Window {
 		}
 		else
 		{
-			tempVal = 0;
+			selectedMap = 0;
 			this.SimplicityStore.SetActiveRecursively(true);
 		}
 	}
@@ -161,7 +161,7 @@ public class MapSelectWindow : Window {
 		        {
 		            if (ret == true)
 					{
-						tempVal = 1;
+						selectedMap = 1;
 						this.SimplicityStore.SetActiveRecursively(true);
 					}
 					else
@@ -173,7 +173,7 @@ public class MapSelectWindow : Window {
 		}
 		else if(PlayerData.instance.myInfo.mapBuy % 8 == 0 || PlayerData.instance.myInfo.mapBuy % 89 == 0)
 		{
-			tempVal = 1;
+			selectedMap = 1;
 			this.SimplicityStore.SetActiveRecursively(true);
 		}
 	}
@@ -208,7 +208,7 @@ public class MapSelectWindow : Window {
 	            {
 	                if (ret == true)
 					{
-						tempVal = 2;
+						selectedMap = 2;
 						this.SimplicityStore.SetActiveRecursively(true);
 					}
 					else
@@ -220,7 +220,7 @@ public class MapSelectWindow : Window {
 		}
 		else if(PlayerData.instance.myInfo.mapBuy % 9 == 0 || PlayerData.instance.myInfo.mapBuy % 89 == 0)
 		{
-			tempVal = 2;
+			selectedMap = 2;
 			this.SimplicityStore.SetActiveRecursively(true);
 		}
 	}
@@ -265,7 +265,7 @@ public class MapSelectWindow : Window {
         // Action
         oilSubtrack.SetActiveRecursively(true);
         oilSubtrack.transform.localScale = Vector3.one;
-        iTween.MoveTo(oilSubtrack, iTween.Hash("position",wantPositions[n], "time",(float)(0.5), "islocal",true));
+        iTween.MoveTo(oilSubtrack, iTween.Hash("position",wantPositions[n], "time",0.5f, "islocal",true));
         yield return new WaitForSeconds(0.5f);
 
         iTween.FadeTo(oilSubtrack,0,0.5f);

@@ -277,8 +277,7 @@ public class MissionWindow : Window
         }
 		if(PlayerData.instance.myInfo.successfulMission.Count > 0)
 		{
-		    Window wnd = WindowManager.instance.GetWindow(Window.Main.Mission);
-            MissionWindow missionWindow = wnd as MissionWindow;
+            MissionWindow missionWindow = WindowManager.instance.GetWindow(Window.Main.Mission) as MissionWindow;
 			if(missionWindow != null)
 			{
 	            missionWindow.IconNew_Mission.gameObject.SetActiveRecursively(true);
@@ -286,8 +285,7 @@ public class MissionWindow : Window
 		}
 		else
 		{
-		    Window wnd = WindowManager.instance.GetWindow(Window.Main.Mission);
-            MissionWindow missionWindow = wnd as MissionWindow;
+            MissionWindow missionWindow = WindowManager.instance.GetWindow(Window.Main.Mission) as MissionWindow;
 			if(missionWindow != null)
 			{
 	            missionWindow.IconNew_Mission.gameObject.SetActiveRecursively(false);

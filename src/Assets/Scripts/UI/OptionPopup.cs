@@ -59,12 +59,12 @@ public class OptionPopup : MonoBehaviour
 
     public void BGMVolumeChanaged(IUIObject obj)
     {
-        PlayerData.instance.myInfo.bgmVolume = (float)sliderBGM.Value;
+        PlayerData.instance.myInfo.bgmVolume = sliderBGM.Value;
         SoundManager.instance.SetBGMVolume(PlayerData.instance.myInfo.bgmVolume);
     }
     public void SFXVolumeChanaged(IUIObject obj)
     {
-        PlayerData.instance.myInfo.sfxVolume = (float)sliderEffect.Value;
+        PlayerData.instance.myInfo.sfxVolume = sliderEffect.Value;
         SoundManager.instance.SetSFXVolume(PlayerData.instance.myInfo.sfxVolume);
 
         if (SoundManager.instance.IsPlayingSFX("CLICK0") == false)

@@ -156,7 +156,7 @@ public class TitleListItem : MonoBehaviour
 	{
 		this.data = data;
 		
-		Score.Number = (int)(data.NeedScore);
+		Score.Number = data.NeedScore;
 		
 		if(Application.loadedLevelName != "InGame")
 		{

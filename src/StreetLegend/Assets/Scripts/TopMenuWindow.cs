@@ -135,8 +135,7 @@ public class TopMenuWindow : Window
             LevelGauge.Value = 1;
         }
 
-        int num = (int)(LevelGauge.Value * 100f);
-        textPercent.Number = num;
+        textPercent.Number = (int)(LevelGauge.Value * 100f);
 
         SoundManager.instance.StopAllBGM();
         SoundManager.instance.PlayBGM("lobby1");

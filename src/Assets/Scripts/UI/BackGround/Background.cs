@@ -32,7 +32,7 @@ public class Background : MonoBehaviour
     private Vector3 vStd;
     private Quaternion qtRot;
 
-    public List<KeyValuePair<int, GameObject>>[] carsGroupByClass = new List<KeyValuePair<int, GameObject>>[2];
+    public List<KeyValuePair<int, GameObject>>[] carLists = new List<KeyValuePair<int, GameObject>>[2];
     public List<KeyValuePair<int, GameObject>> curList;
     int nCurIndex;
     int nCurListIndex;
@@ -41,9 +41,9 @@ public class Background : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        for (int i = 0; i < carsGroupByClass.Length; i++)
+        for (int i = 0; i < carLists.Length; i++)
         {
-            carsGroupByClass[i] = new List<KeyValuePair<int, GameObject>>();
+            carLists[i] = new List<KeyValuePair<int, GameObject>>();
         }
 
         List<Data_Car> list;
@@ -80,14 +80,14 @@ public class Background : MonoBehaviour
             }
 
             if(PlayerData.instance.myInfo.myCarList.ContainsKey(list[i].ID.ToString()))           
-                carsGroupByClass[1].Add(new KeyValuePair<int, GameObject>(list[i].ID, obj));
-            carsGroupByClass[0].Add(new KeyValuePair<int, GameObject>(list[i].ID, obj));
+                carLists[1].Add(new KeyValuePair<int, GameObject>(list[i].ID, obj));
+            carLists[0].Add(new KeyValuePair<int, GameObject>(list[i].ID, obj));
         }
 
         qtRot = TransCar.transform.localRotation;
 
         nCurListIndex = 0;
-        curList = carsGroupByClass[nCurListIndex];
+        curList = carLists[nCurListIndex];
 
 
     }
@@ -197,8 +197,8 @@ public class Background : MonoBehaviour
 
         }
 
-        ObjBG1.transform.localRotation = ObjBG1.transform.localRotation * Quaternion.Euler(0.0f, 0.0f, 0.0174532925f * 10.0f);
-        ObjBG2.transform.localRotation = ObjBG2.transform.localRotation * Quaternion.Euler(0.0f, 0.0f, -0.0174532925f * 10.0f);
+        ObjBG1.transform.localRotation = ObjBG1.transform.localRotation * Quaternion.Euler(0.0f, 0.0f, Mathf.Deg2Rad * 10.0f);
+        ObjBG2.transform.localRotation = ObjBG2.transform.localRotation * Quaternion.Euler(0.0f, 0.0f, -Mathf.Deg2Rad * 10.0f);
     }
 
     public void Move(Window.Main Wnd)
@@ -254,10 +254,10 @@ public class Background : MonoBehaviour
         SetCar(nCurIndex);
     }
 
-    public void InitCarList(int nClass)
+    public void InitCarList(int nList)
     {
-        nCurListIndex = nClass;
-        curList = carsGroupByClass[nCurListIndex];
+        nCurListIndex = nList;
+        curList = carLists[nCurListIndex];
         nCurIndex = curList.Count - 1;
 
         SetCar(nCurIndex);
@@ -267,7 +267,7 @@ public class Background : MonoBehaviour
     {
 
         nCurListIndex = 0;
-        curList = carsGroupByClass[nCurListIndex];
+        curList = carLists[nCurListIndex];
         nCurIndex = carIndex;
 
 
@@ -295,9 +295,9 @@ public class Background : MonoBehaviour
 
     public void SetLastPlayCar(int id)
     {
-        for (int i = 0; i < carsGroupByClass[0].Count; i++)
+        for (int i = 0; i < carLists[0].Count; i++)
         {
-            if (carsGroupByClass[0][i].Key == id)
+            if (carLists[0][i].Key == id)
             {
                 PlayerData.instance.myInfo.lastPlayIndex = i;
                 break;
@@ -307,11 +307,11 @@ public class Background : MonoBehaviour
     public void LastPlayCar()
     {
         nCurListIndex = 0;
-        curList = carsGroupByClass[nCurListIndex];
+        curList = carLists[nCurListIndex];
 
-        for (int i = 0; i < carsGroupByClass[0].Count; i++)
+        for (int i = 0; i < carLists[0].Count; i++)
         {
-            if (carsGroupByClass[0][i].Key == carsGroupByClass[1][carsGroupByClass[1].Count - 1].Key)
+            if (carLists[0][i].Key == carLists[1][carLists[1].Count - 1].Key)
             {
                 PlayerData.instance.myInfo.lastPlayIndex = i;
                 break;
@@ -333,11 +333,11 @@ public class Background : MonoBehaviour
 
     public void AddMyCar(int nIndex)
     {
-        for (int i = 0; i < carsGroupByClass[0].Count; i++)
+        for (int i = 0; i < carLists[0].Count; i++)
         {
-            if (carsGroupByClass[0][i].Key == nIndex)
+            if (carLists[0][i].Key == nIndex)
             {
-                carsGroupByClass[1].Add(new KeyValuePair<int, GameObject>(carsGroupByClass[0][i].Key, carsGroupByClass[0][i].Value));
+                carLists[1].Add(new KeyValuePair<int, GameObject>(carLists[0][i].Key, carLists[0][i].Value));
                 break;
             }
         }

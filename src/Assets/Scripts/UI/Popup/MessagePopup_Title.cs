@@ -37,7 +37,6 @@ public class MessagePopup_Title : MonoBehaviour {
 		Data_Mission_Title data =  DataManager.instance.GetMission_Title(id);
 		int type = data.Add_Type;
 		int id2 = data.Add_Type2;
-		int rewardType = data.Add_Reward;
 		
 		transform.localPosition = new Vector3(0,0,0);
 		TitleRewardText.PlayAnim(0);

@@ -129,8 +129,8 @@ public class PackageBuy : MonoBehaviour
 							ReadyWindow readywindow = WindowManager.instance.GetWindow(Window.Main.Ready) as ReadyWindow;				
 							if( readywindow != null )
 							{
-								readywindow.textAllCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString() + " / " + WindowManager.instance.background.carsGroupByClass[0].Count.ToString();
-								readywindow.textMyCarCount.Text = WindowManager.instance.background.carsGroupByClass[1].Count.ToString();
+								readywindow.textAllCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString() + " / " + WindowManager.instance.background.carLists[0].Count.ToString();
+								readywindow.textMyCarCount.Text = WindowManager.instance.background.carLists[1].Count.ToString();
 								readywindow.SetBuyCar();
 							}
 						}	
@@ -175,8 +175,8 @@ public class PackageBuy : MonoBehaviour
 		{
 			PlayerData.instance.myInfo.MAX_CHARGE_OIL = 10.0f;
 		}
-		Data_GameItem itemDIO = DataManager.instance.GetGameItem(301);
-		PlayerData.instance.myInfo.oil += itemDIO.Add_Count;
+		Data_GameItem itemOil = DataManager.instance.GetGameItem(301);
+		PlayerData.instance.myInfo.oil += itemOil.Add_Count;
 		PlayerData.instance.myInfo.oilTime = System.DateTime.Now.ToString("MM/dd/yyyy HH:mm:ss", CultureInfo.InvariantCulture);
 		
 		if(Application.loadedLevelName != "MainMenu")

@@ -331,15 +331,15 @@ public class UpgradeWindow : Window {
         if (PlayerData.instance.myInfo.myCarList.TryGetValue(WindowManager.instance.background.GetCurCarIndex().ToString(), out myCar))
         {
             Data_Car curCarInfo = DataManager.instance.GetCar(myCar.carID);
-            Data_Engine curInfo = DataManager.instance.GetEngine(myCar.engineID);
+            Data_Engine curEngineInfo = DataManager.instance.GetEngine(myCar.engineID);
 
-            Data_BoosterCnt curInfo2 = DataManager.instance.GetBoosterCnt(myCar.boosterCntID);
+            Data_BoosterCnt curBoosterCntInfo = DataManager.instance.GetBoosterCnt(myCar.boosterCntID);
 
-            Data_BoosterTime curInfo3 = DataManager.instance.GetBoosterTime(myCar.boosterTimeID);
+            Data_BoosterTime curBoosterTimeInfo = DataManager.instance.GetBoosterTime(myCar.boosterTimeID);
 
             if (curCarInfo.engineLimit == (myCar.engineID - curCarInfo.Engine))
             {
-                TextEngineValue[0].Text = curInfo.Speed_Max.ToString();
+                TextEngineValue[0].Text = curEngineInfo.Speed_Max.ToString();
                 TextEngineValue[0].transform.localPosition = new Vector3(0, -38, -1);
                 TextEngineValue[1].Text = string.Empty;
                 Arrow[0].gameObject.SetActiveRecursively(false);
@@ -363,7 +363,7 @@ public class UpgradeWindow : Window {
             {
                 Data_Engine nextInfo = DataManager.instance.GetEngine(myCar.engineID + 1);
 
-                TextEngineValue[0].Text = curInfo.Speed_Max.ToString();
+                TextEngineValue[0].Text = curEngineInfo.Speed_Max.ToString();
                 TextEngineValue[0].transform.localPosition = new Vector3(-62, -38, -1);
                 TextEngineValue[1].Text = nextInfo.Speed_Max.ToString();
                 Arrow[0].gameObject.SetActiveRecursively(true);
@@ -386,7 +386,7 @@ public class UpgradeWindow : Window {
 
             if (curCarInfo.boosterCntLimit == (myCar.boosterCntID - curCarInfo.BoosterCnt))
             {
-                TextBoosterValue[0].Text = curInfo2.BoosterCnt.ToString();
+                TextBoosterValue[0].Text = curBoosterCntInfo.BoosterCnt.ToString();
                 TextBoosterValue[0].transform.localPosition = new Vector3(0, -38, -1);
                 TextBoosterValue[1].Text = string.Empty;
                 Arrow[1].gameObject.SetActiveRecursively(false);
@@ -409,7 +409,7 @@ public class UpgradeWindow : Window {
             else
             {
                 Data_BoosterCnt nextInfo = DataManager.instance.GetBoosterCnt(myCar.boosterCntID + 1);
-                TextBoosterValue[0].Text = curInfo2.BoosterCnt.ToString();
+                TextBoosterValue[0].Text = curBoosterCntInfo.BoosterCnt.ToString();
                 TextBoosterValue[0].transform.localPosition = new Vector3(-62, -38, -1);
                 TextBoosterValue[1].Text = nextInfo.BoosterCnt.ToString();
                 Arrow[1].gameObject.SetActiveRecursively(true);
@@ -432,7 +432,7 @@ public class UpgradeWindow : Window {
 
             if (curCarInfo.boosterTimeLimit == (myCar.boosterTimeID - curCarInfo.BoosterTime))
             {
-                TextRemainTimeValue[0].Text = curInfo3.BoosterTime.ToString("f1");
+                TextRemainTimeValue[0].Text = curBoosterTimeInfo.BoosterTime.ToString("f1");
                 TextRemainTimeValue[0].transform.localPosition = new Vector3(0, -38, -1);
                 TextRemainTimeValue[1].Text = string.Empty;
                 Arrow[2].gameObject.SetActiveRecursively(false);
@@ -455,7 +455,7 @@ public class UpgradeWindow : Window {
             else
             {
                 Data_BoosterTime nextInfo = DataManager.instance.GetBoosterTime(myCar.boosterTimeID + 1);
-                TextRemainTimeValue[0].Text = curInfo3.BoosterTime.ToString("f1");
+                TextRemainTimeValue[0].Text = curBoosterTimeInfo.BoosterTime.ToString("f1");
                 TextRemainTimeValue[0].transform.localPosition = new Vector3(-62, -38, -1);
                 TextRemainTimeValue[1].Text = nextInfo.BoosterTime.ToString("f1");
                 Arrow[2].gameObject.SetActiveRecursively(true);

@@ -144,18 +144,18 @@ public class MissionCompletePopup : MonoBehaviour {
 				
 				if(WindowManager.instance != null) {
 					WindowManager.instance.WndTop.textGold.Text = PlayerData.instance.myInfo.money.ToString();
-					WindowManager.instance.WndTop.LevelGauge.Value = (float)PlayerData.instance.myInfo.exp / ld.Exp;
+					WindowManager.instance.WndTop.LevelGauge.Value = PlayerData.instance.myInfo.exp / ld.Exp;
 					WindowManager.instance.WndTop.textLevel.Number = (int)PlayerData.instance.myInfo.level;
-					nPercent = (int)(((float)PlayerData.instance.myInfo.exp / ld.Exp) * 100);
+					nPercent = (int)((PlayerData.instance.myInfo.exp / ld.Exp) * 100);
 					WindowManager.instance.WndTop.textPercent.Number = nPercent;
 					PopupWindow.Instance.LevelUp.Show();
 				}
 			}
 			if(WindowManager.instance != null) {
 				WindowManager.instance.WndTop.textGold.Text = PlayerData.instance.myInfo.money.ToString();
-				WindowManager.instance.WndTop.LevelGauge.Value = (float)PlayerData.instance.myInfo.exp / ld.Exp;
+				WindowManager.instance.WndTop.LevelGauge.Value = PlayerData.instance.myInfo.exp / ld.Exp;
 				WindowManager.instance.WndTop.textLevel.Number = (int)PlayerData.instance.myInfo.level;
-				nPercent = (int)(((float)PlayerData.instance.myInfo.exp / ld.Exp) * 100);
+				nPercent = (int)((PlayerData.instance.myInfo.exp / ld.Exp) * 100);
 				WindowManager.instance.WndTop.textPercent.Number = nPercent;
 			}
 		}

@@ -45,7 +45,7 @@ public class TitlePopup : MonoBehaviour {
 			this.title.Background.Color = new Color(1, 1, 1, 1);
 		}
 		tip.PlayAnim(0);
-		tip.SetCurFrame((int)Random.Range(0, 12));
+		tip.SetCurFrame(Random.Range(0, 12));
 		tip.PauseAnim();
 		tip.SetSize(tip.ImageSize.x, tip.ImageSize.y);
 	}
