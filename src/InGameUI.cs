@@ -138,7 +138,7 @@ public class InGameUI : MonoBehaviour {
 
 	public void Reset() {
 	    Combo.SetCombo(0);
-	    Damaged((float)currentFeverGauge, 80);
+	    Damaged(currentFeverGauge, 80);
 	    FeverGauge.Fever_On.Color = new Color(1f, 1f, 1f, 0f);
 	    switch(SceneManager.instance.playerC.license)
 	        {
@@ -891,8 +891,7 @@ public class InGameUI : MonoBehaviour {
 
 		if (type == 0)
 		{
-			float val = Booster.instance.durationTime;
-			SceneManager.instance.playerC.boosterC.durationTime = val;
+			SceneManager.instance.playerC.boosterC.durationTime = Booster.instance.durationTime;
 			SceneManager.instance.playerC.UseBoost(0);
 		}
 

@@ -514,8 +514,8 @@ public class Npc : Car
 											}
 											else
 											{
-												int paladticLength = Mathf.Abs(playerLine - currentLine);
-												if (paladticLength == 1)
+												int lineDistance = Mathf.Abs(playerLine - currentLine);
+												if (lineDistance == 1)
 												{
 													if (playerLine > currentLine)
 													{
@@ -541,8 +541,8 @@ public class Npc : Car
 										}
 										else
 										{
-											int paladticLength = Mathf.Abs(playerLine - currentLine);
-											if (paladticLength == 1)
+											int lineDistance = Mathf.Abs(playerLine - currentLine);
+											if (lineDistance == 1)
 											{
 												if (playerLine > currentLine)
 												{
@@ -586,8 +586,8 @@ public class Npc : Car
 									}
 									else
 									{
-										int paladticLength = Mathf.Abs(playerLine - currentLine);
-										if (paladticLength == 1)
+										int lineDistance = Mathf.Abs(playerLine - currentLine);
+										if (lineDistance == 1)
 										{
 											if (playerLine > currentLine)
 											{
@@ -854,13 +854,13 @@ public class Npc : Car
 		readyBooster = true;
     }
 	
-	public void ClashProcessing(int direction, int speed, float disparity, float velocity)
+	public void ClashProcessing(int direction, int upDown, float disparity, float velocity)
 	{
 		StopCoroutine("MoveSteer");
 		if (clashRoutine != null) StopCoroutine(clashRoutine);
 		if (gameObject.active)
 		{
-			clashRoutine = ClashObject(direction, speed, disparity, velocity);
+			clashRoutine = ClashObject(direction, upDown, disparity, velocity);
 			StartCoroutine(clashRoutine);
 		}
 	}

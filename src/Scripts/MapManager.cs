@@ -117,12 +117,12 @@ public class MapManager : MonoBehaviour
 	public void CreateMap(int index)
 	{
 		
-		int num = Random.Range(0, 3);
+		int skipIndex = Random.Range(0, 3);
 		List<int> nums = new List<int>();
 
 		for (int i = 0; i < 3; i++) 
 		{
-			if(i != num)
+			if(i != skipIndex)
 			{
 				nums.Add(i);
 			}

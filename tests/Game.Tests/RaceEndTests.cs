@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-// Issue 12, the race end in the InGame scene: pause and its buttons, the continue offer, the result with its rewards,
+// The race end in the InGame scene: pause and its buttons, the continue offer, the result with its rewards,
 // restart and back to the menu.
 public class RaceEndTests
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Issue 10, the race in the InGame scene: briefing and count, driving, traffic, crashes, the HUD, time out; the rules
+// The race in the InGame scene: briefing and count, driving, traffic, crashes, the HUD, time out; the rules
 // of gears, speed caps, lanes, bumps against destroyers and the score.
 public class RaceTests
 {

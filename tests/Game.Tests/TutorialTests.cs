@@ -33,7 +33,7 @@ public class TutorialTests
 		for (int f = 0; f < seconds * 30f && !done(); f++)
 		{
 			if (On(TT.NextBtn2)) Game.Tap("NextBtn2");
-			else if (wreck != null && wreck() && Car.carPos.x > TT.obj1[0].position.x + 2f) Game.Key("LeftArrow", 0f);
+			else if (wreck != null && wreck() && Car.carPos.x > TT.stageObjects[0].position.x + 2f) Game.Key("LeftArrow", 0f);
 			else if (wreck != null && wreck()) Game.Frames(1);
 			else if (On(TT.leftArrow)) Game.Key("LeftArrow", 0f);
 			else if (On(TT.rightArrow)) Game.Key("RightArrow", 0f);
@@ -101,17 +101,17 @@ public class TutorialTests
 		Drive(at(TTGame.State.state1_1), 10f);
 		Assert.True(TT.frame.active && TT.objText[0].active);
 		// into a puddle: the stage comes again
-		float end = TT.obj1[TT.obj1.Count - 1].position.z;
+		float end = TT.stageObjects[TT.stageObjects.Count - 1].position.z;
 		Drive(() => Car.carPos.z > end + 60f, 10f, () => TT.interimCheck);
 		Assert.Equal(TTGame.State.state1_1, TT.state);
-		Assert.True(TT.obj1[0].position.z > Car.carPos.z + 150f);
+		Assert.True(TT.stageObjects[0].position.z > Car.carPos.z + 150f);
 		Drive(at(TTGame.State.state1_3), 20f);
 		// into a truck: the car is wrecked and the stage comes again with new trucks ahead
 		Drive(() => Car.state == CarState.destroy, 10f, () => true);
 		Drive(() => Car.state == CarState.run, 5f);
 		Assert.Equal(TTGame.State.state1_3, TT.state);
-		Assert.Equal(3, TT.obj1.Count);
-		Assert.True(TT.obj1[0].position.z > Car.carPos.z + 150f);
+		Assert.Equal(3, TT.stageObjects.Count);
+		Assert.True(TT.stageObjects[0].position.z > Car.carPos.z + 150f);
 		Drive(at(TTGame.State.state2), 40f);
 		Drive(() => TT.chargeCount > 0, 20f);
 		Assert.Equal(TT.chargeCount, TT.count1.Number);

@@ -270,8 +270,8 @@ public class Boss : Car {
         Vector3 Piv = SceneManager.instance.playerC.carPos;
         Piv.z -= 10;
         Piv.y = 0.5f;
-        int rot = (int)Piv.x;
-        if (rot < 0)
+        int pivotX = (int)Piv.x;
+        if (pivotX < 0)
             MoveRight();
         else
             MoveLeft();
@@ -658,12 +658,12 @@ public class Boss : Car {
         readyBooster = true;
     }
 
-    public void ClashProcessing(int direction, int speed, float disparity, float velocity) {
+    public void ClashProcessing(int direction, int upDown, float disparity, float velocity) {
         StopCoroutine("MoveSteer");
         StopCoroutine("ClashObject");
 
         if (gameObject.active == true) {
-            StartCoroutine(ClashObject(direction, speed, disparity, velocity));
+            StartCoroutine(ClashObject(direction, upDown, disparity, velocity));
         }
     }
     IEnumerator ClashObject(int dir, int upDown, float disparity, float velocity) {

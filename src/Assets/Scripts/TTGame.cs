@@ -38,7 +38,7 @@ public class TTGame : MonoBehaviour
 		}
 	} 
 	
-	public List<Transform> obj1;
+	public List<Transform> stageObjects;
 	
 	public GameObject oil;
 	public GameObject puddle;
@@ -184,7 +184,7 @@ public class TTGame : MonoBehaviour
 		{
 			player = SceneManager.instance.player.transform;
 			
-			if(obj1[obj1.Count - 1].position.z + 50 < player.transform.position.z)
+			if(stageObjects[stageObjects.Count - 1].position.z + 50 < player.transform.position.z)
 			{
 				InterimCheckFunc();
 			}
@@ -589,18 +589,18 @@ public class TTGame : MonoBehaviour
 		if(!destroyCheck)
 			return;
 		
-		if(obj1 == null)
+		if(stageObjects == null)
 			return;
 			
-		if(obj1.Count <= 0)
+		if(stageObjects.Count <= 0)
 			return;
 			
-		for(int i = 0; i < obj1.Count; i++)
+		for(int i = 0; i < stageObjects.Count; i++)
 		{
-			Destroy(obj1[i].gameObject);
+			Destroy(stageObjects[i].gameObject);
 		}
 		
-		obj1.Clear();
+		stageObjects.Clear();
 		
 		destroyCheck = false;
 	}
@@ -621,21 +621,21 @@ public class TTGame : MonoBehaviour
 				vPos.x = -10;
 				GameObject obj = Instantiate(puddle, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 1)
 			{
 				vPos.x = 0;
 				GameObject obj = Instantiate(puddle, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 2)
 			{
 				vPos.x = 10;
 				GameObject obj = Instantiate(puddle, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 3)
 			{
@@ -643,14 +643,14 @@ public class TTGame : MonoBehaviour
 				vPos.x = -5;
 				GameObject obj = Instantiate(puddle, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 4)
 			{
 				vPos.x = 5;
 				GameObject obj = Instantiate(puddle, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			
 			i++;
@@ -677,21 +677,21 @@ public class TTGame : MonoBehaviour
 				vPos.x = -10;
 				GameObject obj = Instantiate(oil, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 1)
 			{
 				vPos.x = 0;
 				GameObject obj = Instantiate(oil, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 2)
 			{
 				vPos.x = 10;
 				GameObject obj = Instantiate(oil, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 3)
 			{
@@ -699,14 +699,14 @@ public class TTGame : MonoBehaviour
 				vPos.z += 200;
 				GameObject obj = Instantiate(oil, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 4)
 			{
 				vPos.x = 5;
 				GameObject obj = Instantiate(oil, vPos, transform.rotation) as GameObject;
 				obj.tag = "Npc";
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			
 			i++;
@@ -764,7 +764,7 @@ public class TTGame : MonoBehaviour
 				battleNpcC.feverNpc = true;
 				battleNpcC.destroyer = true;
 				
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if (i == 2)
 			{
@@ -802,7 +802,7 @@ public class TTGame : MonoBehaviour
 				battleNpcC.feverNpc = true;
 				battleNpcC.destroyer = true;
 				
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			else if(i == 4)
 			{
@@ -840,7 +840,7 @@ public class TTGame : MonoBehaviour
 				battleNpcC.feverNpc = true;
 				battleNpcC.destroyer = true;
 				
-				obj1.Add(obj.transform);
+				stageObjects.Add(obj.transform);
 			}
 			
 			i++;
@@ -893,7 +893,7 @@ public class TTGame : MonoBehaviour
 		battleNpcC.feverNpc = false;
 		battleNpcC.destroyer = true;
 		
-		obj1.Add(obj.transform);
+		stageObjects.Add(obj.transform);
 		
 		destroyCheck = true;
 		

@@ -503,13 +503,13 @@ public class EventManager : MonoBehaviour
 				int xIndex = 0;
 
 				
-				int yIndex = dt.TwoLine - 1;
+				int twoLineIndex = dt.TwoLine - 1;
 				
 				if (dt.Pos1 > 0)
 				{
 					xIndex = dt.Pos1 - 1;
 					formation.formationPositions.Add ( new Vector3(xOffsets[xIndex], 0.0f, forIndex*dt.Gap));
-					formation.formationPositions.Add ( new Vector3(xOffsets[yIndex], 0.0f, forIndex*dt.Gap));
+					formation.formationPositions.Add ( new Vector3(xOffsets[twoLineIndex], 0.0f, forIndex*dt.Gap));
 				}
 				forIndex++;
 				
@@ -517,7 +517,7 @@ public class EventManager : MonoBehaviour
 				{
 					xIndex = dt.Pos2 - 1;
 					formation.formationPositions.Add ( new Vector3(xOffsets[xIndex], 0.0f, forIndex*dt.Gap));
-					formation.formationPositions.Add ( new Vector3(xOffsets[yIndex], 0.0f, forIndex*dt.Gap));
+					formation.formationPositions.Add ( new Vector3(xOffsets[twoLineIndex], 0.0f, forIndex*dt.Gap));
 				}
 				forIndex++;
 				
@@ -525,7 +525,7 @@ public class EventManager : MonoBehaviour
 				{
 					xIndex = dt.Pos3 - 1;
 					formation.formationPositions.Add ( new Vector3(xOffsets[xIndex], 0.0f, forIndex*dt.Gap));
-					formation.formationPositions.Add ( new Vector3(xOffsets[yIndex], 0.0f, forIndex*dt.Gap));
+					formation.formationPositions.Add ( new Vector3(xOffsets[twoLineIndex], 0.0f, forIndex*dt.Gap));
 				}
 				forIndex++;
 				
@@ -533,7 +533,7 @@ public class EventManager : MonoBehaviour
 				{
 					xIndex = dt.Pos4 - 1;
 					formation.formationPositions.Add ( new Vector3(xOffsets[xIndex], 0.0f, forIndex*dt.Gap));
-					formation.formationPositions.Add ( new Vector3(xOffsets[yIndex], 0.0f, forIndex*dt.Gap));
+					formation.formationPositions.Add ( new Vector3(xOffsets[twoLineIndex], 0.0f, forIndex*dt.Gap));
 				}
 				forIndex++;
 				
@@ -541,7 +541,7 @@ public class EventManager : MonoBehaviour
 				{
 					xIndex = dt.Pos5 - 1;
 					formation.formationPositions.Add ( new Vector3(xOffsets[xIndex], 0.0f, forIndex*dt.Gap));
-					formation.formationPositions.Add ( new Vector3(xOffsets[yIndex], 0.0f, forIndex*dt.Gap));
+					formation.formationPositions.Add ( new Vector3(xOffsets[twoLineIndex], 0.0f, forIndex*dt.Gap));
 				}
 			}
 			break;

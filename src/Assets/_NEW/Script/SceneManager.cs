@@ -196,7 +196,7 @@ public class SceneManager : MonoBehaviour
         {
             checkTitleIndex = (int)PlayerData.instance.myInfo.myTitle;
             inGameUI.ObjNextTitle.SetActiveRecursively(true);
-            inGameUI.NextTitle.PlayAnim((int)0);
+            inGameUI.NextTitle.PlayAnim(0);
             inGameUI.NextTitle.SetCurFrame(checkTitleIndex + 1);
             inGameUI.NextTitle.PauseAnim();
             inGameUI.NextTitle.SetSize(inGameUI.NextTitle.ImageSize.x, inGameUI.NextTitle.ImageSize.y);
@@ -607,7 +607,7 @@ public class SceneManager : MonoBehaviour
         pos.y = 0.1f;
         pos.z += 200;
         GameObject npc = null;
-        float rand = (int)UnityEngine.Random.Range(1, 4); //1:left, 2:right, 3:random
+        float rand = UnityEngine.Random.Range(1, 4); //1:left, 2:right, 3:random
         int x = 0;
         int z = 4;
         int roop = 0;
@@ -1222,7 +1222,7 @@ public class SceneManager : MonoBehaviour
         {
             PlayerData.instance.myInfo.expIncCnt--;
             playerC.itemUse_Exp2x = 99f;
-            inGameUI.StoreItem[index].PlayAnim((int)0);
+            inGameUI.StoreItem[index].PlayAnim(0);
             inGameUI.StoreItem[index].SetCurFrame(0);
             inGameUI.StoreItem[index].PauseAnim();
             index++;
@@ -1232,7 +1232,7 @@ public class SceneManager : MonoBehaviour
         {
             PlayerData.instance.myInfo.boosterNoDelayCnt--;
             playerC.itemUse_BoosterDirect = 88f;
-            inGameUI.StoreItem[index].PlayAnim((int)0);
+            inGameUI.StoreItem[index].PlayAnim(0);
             inGameUI.StoreItem[index].SetCurFrame(1);
             inGameUI.StoreItem[index].PauseAnim();
             index++;
@@ -1243,7 +1243,7 @@ public class SceneManager : MonoBehaviour
             PlayerData.instance.myInfo.boosterTimeIncCnt--;
             playerC.itemUse_BoosterTimeUp = 77f;
             playerC.boosterDurationTime += 0.5f;
-            inGameUI.StoreItem[index].PlayAnim((int)0);
+            inGameUI.StoreItem[index].PlayAnim(0);
             inGameUI.StoreItem[index].SetCurFrame(2);
             inGameUI.StoreItem[index].PauseAnim();
             index++;
@@ -1253,7 +1253,7 @@ public class SceneManager : MonoBehaviour
         {
             PlayerData.instance.myInfo.destroyScoreIncCnt--;
             playerC.itemUse_DestroyScoreInc = 66f;
-            inGameUI.StoreItem[index].PlayAnim((int)0);
+            inGameUI.StoreItem[index].PlayAnim(0);
             inGameUI.StoreItem[index].SetCurFrame(3);
             inGameUI.StoreItem[index].PauseAnim();
             index++;
@@ -1265,7 +1265,7 @@ public class SceneManager : MonoBehaviour
             playerC.itemUse_ItemInc = 55f;
             inGameUI.Time = 75000;
             lapTime = 75;
-            inGameUI.StoreItem[index].PlayAnim((int)0);
+            inGameUI.StoreItem[index].PlayAnim(0);
             inGameUI.StoreItem[index].SetCurFrame(4);
             inGameUI.StoreItem[index].PauseAnim();
             index++;
@@ -1302,9 +1302,8 @@ public class SceneManager : MonoBehaviour
 
     public void ViewFinish()
     {
-        int endType = pEndType;
         gameStart = true;
-        StartCoroutine(_RacingFinish(endType));
+        StartCoroutine(_RacingFinish(pEndType));
     }
 
     public int pEndType;
@@ -1411,21 +1410,21 @@ public class SceneManager : MonoBehaviour
             
         }
     }
-    public void case3()
+    public void ShowContinueAgain()
     {
 
 
-        inGameUI.ContinueEff.Show(checkTitleIndex, (ret2) =>
+        inGameUI.ContinueEff.Show(checkTitleIndex, (ret) =>
         {
-            LogManager.Log("ContinueCoroutine : " + ret2.ToString());
-            if (ret2 == 1) //YES inGame
+            LogManager.Log("ContinueCoroutine : " + ret.ToString());
+            if (ret == 1) //YES inGame
             {
                 continueItemUse = true;
                 ContinueGame();
             }
             else
             {
-                if (ret2 == 2) //NO display Result round
+                if (ret == 2) //NO display Result round
                 {
                     EventManager.instance.Reset();
 
@@ -1437,7 +1436,7 @@ public class SceneManager : MonoBehaviour
                 }
                 else
                 {
-                    case3();
+                    ShowContinueAgain();
                 }
             }
 
@@ -1699,7 +1698,7 @@ public class SceneManager : MonoBehaviour
 
                             if (inGameUI.NextTitle != null)
                             {                                
-                                inGameUI.NextTitle.PlayAnim((int)0);
+                                inGameUI.NextTitle.PlayAnim(0);
                                 inGameUI.NextTitle.SetCurFrame(index + 1);
                                 inGameUI.NextTitle.PauseAnim();
                                 inGameUI.NextTitle.SetSize(inGameUI.NextTitle.ImageSize.x, inGameUI.NextTitle.ImageSize.y);
@@ -2609,7 +2608,7 @@ public class SceneManager : MonoBehaviour
 
 	private void StartBossText()
 	{
-        BossTextShow.instance.SettingText((int)0, bossList[thisTimeBossNum - 1].Index); 
+        BossTextShow.instance.SettingText(0, bossList[thisTimeBossNum - 1].Index); 
         BossTextShow.instance.ActStart(); 
 	}
 

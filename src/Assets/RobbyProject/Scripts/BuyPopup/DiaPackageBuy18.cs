@@ -149,7 +149,7 @@ public class DiaPackageBuy18 : MonoBehaviour
 		
 		if ( SceneManager.instance.gameStart == false && Application.loadedLevelName == "InGame" )
 		{
-			SceneManager.instance.case3();
+			SceneManager.instance.ShowContinueAgain();
 		}
 
 		thisClick = false;

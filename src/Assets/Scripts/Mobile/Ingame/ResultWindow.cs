@@ -160,24 +160,24 @@ public class ResultWindow : MonoBehaviour
 				break;
 
 			case Act.Act_BtnAppear:
-				int title		= nRewardTitleCount - (int)PlayerData.instance.myInfo.myTitle;
+				int newTitleCount		= nRewardTitleCount - (int)PlayerData.instance.myInfo.myTitle;
 
 				// 새 칭호
-				if( title > 0 )
+				if( newTitleCount > 0 )
 				{
 					PlayerData.instance.myInfo.continuousUpdateFailCount	= 0;
 
-					int[] nTitle	= new int[title];
+					int[] nTitle	= new int[newTitleCount];
 					for( int i = 0; i < nTitle.Length; i++ )
 					{
 						nTitle[i]													= (int)PlayerData.instance.myInfo.myTitle + i;
 						PlayerData.instance.myInfo.successfulTiltle[(int)PlayerData.instance.myInfo.myTitle + i]	= 1;
 						SaveDataManager.SavePlayerInfo( PlayerData.instance.myInfo );
 					}
-					BaiduManager.instance.OnStatistics( "title_gain", string.Empty, title );
+					BaiduManager.instance.OnStatistics( "title_gain", string.Empty, newTitleCount );
 					PopupWindow.Instance.MessagePopup_Title.Show( nTitle );
 				}
-				else if( title <= 0 )
+				else if( newTitleCount <= 0 )
 				{
 					PlayerData.instance.myInfo.continuousUpdateFailCount++;
 

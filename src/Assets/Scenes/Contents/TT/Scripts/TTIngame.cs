@@ -34,12 +34,12 @@ public class TTIngame : MonoBehaviour
 	public float pauseEndTime = 3.0f;
 
 	private int count = 0;
-	private int index = -1;
+	private int startDestroyCount = -1;
 	private bool isClickmove = true;
 	private bool state11 = false;
     private bool tTruck = false;
  	private bool isAnituto = false;
-	private Vector3 v = new Vector3(0f, 0f, 485f);
+	private Vector3 hideOffset = new Vector3(0f, 0f, 485f);
 
 	public enum State
 	{
@@ -174,7 +174,7 @@ public class TTIngame : MonoBehaviour
 				}
 				else if(state == State.state10)
 				{
-					if(SceneManager.instance.playerC.destroyCount - index > 6)
+					if(SceneManager.instance.playerC.destroyCount - startDestroyCount > 6)
 					{
 						SetState(State.state11);
 						tutorialCase[9].gameObject.SetActiveRecursively(false);
@@ -200,8 +200,8 @@ public class TTIngame : MonoBehaviour
 				case State.state3:
 					tArrow[1].gameObject.SetActiveRecursively(false);
 
-					moveBtnL.gameObject.transform.localPosition += v;
-					moveBtnR.gameObject.transform.localPosition += v;
+					moveBtnL.gameObject.transform.localPosition += hideOffset;
+					moveBtnR.gameObject.transform.localPosition += hideOffset;
 
 					tutorialCase[1].gameObject.SetActiveRecursively(false);
 					tutorialCase[0].gameObject.SetActiveRecursively(true);
@@ -212,7 +212,7 @@ public class TTIngame : MonoBehaviour
 					tArrow[0].gameObject.SetActiveRecursively(true);
 					tArrow[0].gameObject.transform.localPosition = new Vector3( 190, 88, 0);
                     boosterBtn.GetComponent<UIButton>().SetControlState( UIButton.CONTROL_STATE.NORMAL );
-					boosterBtn.transform.position -= v;
+					boosterBtn.transform.position -= hideOffset;
 					Time.timeScale = 0;
 					SceneManager.instance.ttmode = false;
 					break;
@@ -232,7 +232,7 @@ public class TTIngame : MonoBehaviour
 					break;
 				case State.state4:
 					tutorialCase[3].gameObject.SetActiveRecursively(true);
-					boosterBtn.transform.position += v;
+					boosterBtn.transform.position += hideOffset;
 
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn.scriptWithMethodToInvoke = this;
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn.methodToInvoke = "Case4OnClick";
@@ -241,7 +241,7 @@ public class TTIngame : MonoBehaviour
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn2.methodToInvoke = "OnClick";
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn2.SetInputDelegate( ButtonInputDelegate );
 
-					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[0].gameObject.transform.localPosition -= v;
+					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[0].gameObject.transform.localPosition -= hideOffset;
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().obj.gameObject.SetActiveRecursively(false);
 					tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn.SetControlState( UIButton.CONTROL_STATE.DISABLED);
 
@@ -260,7 +260,7 @@ public class TTIngame : MonoBehaviour
 
 					tArrow[1].gameObject.SetActiveRecursively(true);
 					tArrow[1].gameObject.transform.localPosition = new Vector3( -190, 86, 0);
-					feverBtn.gameObject.transform.localPosition -= v;
+					feverBtn.gameObject.transform.localPosition -= hideOffset;
 					Time.timeScale = 0;
 					break;
 				case State.state8:
@@ -282,7 +282,7 @@ public class TTIngame : MonoBehaviour
 					break;
 				case State.state10:
 					SceneManager.instance.inGameUI.FeverBtnOnOff(true);
-					index = (int)SceneManager.instance.playerC.destroyCount;
+					startDestroyCount = (int)SceneManager.instance.playerC.destroyCount;
 					StartCoroutine("CaseChek");
 					break;
 				case State.state11:
@@ -385,8 +385,8 @@ public class TTIngame : MonoBehaviour
 		tArrow[0].gameObject.transform.localPosition = new Vector3( 190, -86, 0);
 		tArrow[1].gameObject.transform.localPosition = new Vector3( -190, -86, 0);
 
-		moveBtnL.gameObject.transform.localPosition -= v;
-		moveBtnR.gameObject.transform.localPosition -= v;
+		moveBtnL.gameObject.transform.localPosition -= hideOffset;
+		moveBtnR.gameObject.transform.localPosition -= hideOffset;
 
 		moveBtnL.GetComponent<UIButton>().scriptWithMethodToInvoke = this;
 		moveBtnL.GetComponent<UIButton>().methodToInvoke = "OnClickL";
@@ -435,9 +435,9 @@ public class TTIngame : MonoBehaviour
 	private void Case4OnClick()
 	{
 		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().objBG.gameObject.SetActiveRecursively( false );
-		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[0].gameObject.transform.localPosition += v;
+		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[0].gameObject.transform.localPosition += hideOffset;
 		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().obj.gameObject.SetActiveRecursively(true);
-		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[1].gameObject.transform.localPosition -= v;
+		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[1].gameObject.transform.localPosition -= hideOffset;
 		tutorialCase[3].transform.GetComponentInChildren<TTcItem>().btn2.SetControlState( UIButton.CONTROL_STATE.DISABLED);
 		realTime = Time.realtimeSinceStartup;
 	}
@@ -461,7 +461,7 @@ public class TTIngame : MonoBehaviour
 			Time.timeScale = 1;
 		}else if(state == State.state4)
 		{
-			tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[1].gameObject.transform.localPosition += v;
+			tutorialCase[3].transform.GetComponentInChildren<TTcItem>().uiObj[1].gameObject.transform.localPosition += hideOffset;
 			tutorialCase[3].gameObject.SetActiveRecursively(false);
 			Time.timeScale = 1;
 			StartCoroutine("CaseChek");
@@ -544,12 +544,12 @@ public class TTIngame : MonoBehaviour
 	{
 		if( ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS
 		|| ptr.evt == POINTER_INFO.INPUT_EVENT.NO_CHANGE
-		|| ( ( (UIButton)(object)ptr.targetObj ).controlState == UIButton.CONTROL_STATE.ACTIVE && ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG ) )
+		|| ( ( (UIButton)ptr.targetObj ).controlState == UIButton.CONTROL_STATE.ACTIVE && ptr.evt == POINTER_INFO.INPUT_EVENT.DRAG ) )
 		{
 			if( ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS ) SoundManager.instance.PlaySFX("CLICK0");
-			( (UIButton)(object)ptr.targetObj ).Color = new Color( .5f, .5f, .5f, 1 );
+			( (UIButton)ptr.targetObj ).Color = new Color( .5f, .5f, .5f, 1 );
 
 		}else
-			( (UIButton)(object)ptr.targetObj ).Color = new Color( 1, 1, 1, 1 );
+			( (UIButton)ptr.targetObj ).Color = new Color( 1, 1, 1, 1 );
 	}
 }
